@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ControllerStickerZone : MonoBehaviour
+{
+    public Image sprite;
+    private void Reset()
+    {
+        sprite = GetComponent<Image>();
+    }
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        // Only objects tagged GameController dim the zone, but any object leaving it resets the
+        // colour to white.
+        if (collision.gameObject.CompareTag("GameController"))
+        {
+            sprite.color = new Color32(155, 155, 155, 255);
+        }
+    }
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        sprite.color = new Color32(255, 255, 255, 255);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Empty component, kept only as a marker.
+/// </summary>
+public class EnemyBand : MonoBehaviour
+{
+}   
