@@ -1,0 +1,205 @@
+// Stand-in for Unity's API (UI, events, event system, rendering components): Unity can't run here. See README.md.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public class Sprite : Object { }
+    public class Texture2D : Object { }
+    public class RuntimeAnimatorController : Object { }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+    }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class Canvas : Behaviour
+    {
+        public float scaleFactor = 1;
+    }
+    public class CanvasGroup : Component
+    {
+        public float alpha = 1;
+        public bool interactable = true, blocksRaycasts = true;
+    }
+
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1;
+        // What the scripts set, kept so the host can read it.
+        public readonly Dictionary<string, object> parameters = new();
+        public readonly List<string> triggers = new();
+        public string state;
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void ResetTrigger(string name) => triggers.Remove(name);
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
+        public void Play(string stateName) => state = stateName;
+        public void Play(string stateName, int layer, float normalizedTime = 0) => state = stateName;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase { }
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> listeners = new();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> listeners = new();
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public GameObject firstSelectedGameObject;
+        void OnEnable() { current = this; }
+        void OnDisable() { if (current == this) current = null; }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position, delta;
+        public GameObject pointerDrag, pointerEnter;
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+    }
+
+    public class Text : Graphic
+    {
+        [SerializeField] string m_Text = "";
+        public int fontSize = 14;
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1;
+        public bool preserveAspect;
+    }
+
+    public struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public Mode mode;
+        public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Navigation navigation = Navigation.defaultNavigation;
+        public Graphic targetGraphic;
+        public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
+        public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new();
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new();
+        public float minValue = 0, maxValue = 1;
+        public bool wholeNumbers;
+        [SerializeField] float m_Value;
+        // As in Unity: the value is clamped (and rounded for whole numbers); a change is reported.
+        public float value
+        {
+            get => m_Value;
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers) v = Mathf.Round(v);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+        public void SetValueWithoutNotify(float v) => m_Value = Mathf.Clamp(v, minValue, maxValue);
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new();
+        [SerializeField] bool m_IsOn;
+        public bool isOn { get => m_IsOn; set { if (value == m_IsOn) return; m_IsOn = value; onValueChanged.Invoke(value); } }
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class OptionData { public string text; public OptionData(string text) { this.text = text; } }
+        public class DropdownEvent : UnityEvent<int> { }
+        public List<OptionData> options = new();
+        public DropdownEvent onValueChanged = new();
+        [SerializeField] int m_Value;
+        public int value { get => m_Value; set { if (value == m_Value) return; m_Value = value; onValueChanged.Invoke(value); } }
+        public void RefreshShownValue() { }
+        public void ClearOptions() => options.Clear();
+        public void AddOptions(List<string> list) { foreach (var s in list) options.Add(new OptionData(s)); }
+    }
+}
