@@ -355,7 +355,9 @@ namespace UnityEngine
         // A fresh world; keepFiles keeps the persistent data folder, as a new run of the game would.
         public static void Reset(bool keepFiles = false)
         {
-            foreach (var g in objects.ToList()) g.destroyed = true;
+            // Destroyed as Unity unloads a scene, so scripts drop their static subscriptions.
+            foreach (var g in objects.Where(g => g.transform.parentT == null).ToList()) Guard(() => DestroyNow(g));
+            foreach (var g in objects) g.destroyed = true;
             foreach (var c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear();
             Log.Clear(); OnLog = null; SceneLoaded = null;
