@@ -105,8 +105,8 @@ public class BattleSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Both events are invoked without a null check, so at least one subscriber must be attached
-    /// before a battle starts or an enemy turn runs.
+    /// BattleBegin is invoked without a null check, so a subscriber must be attached before a
+    /// battle starts; OnNewRound may have none.
     /// </summary>
     public static event BattleChangeHanler OnNewRound;
     public delegate void BattleChangeHanler();
@@ -303,7 +303,7 @@ public class BattleSystem : MonoBehaviour
         Debug.Log("enemy_turn");
         if (!HasItToEndBattle())
         {
-            OnNewRound();
+            OnNewRound?.Invoke();
             // isSafe false blocks the bottom menu buttons and Cancel while bullets are flying.
             isSafe = false;
             LocalClose();
@@ -429,7 +429,7 @@ public class BattleSystem : MonoBehaviour
                     {
                         // A non-pistol gun, or a pistol with no pistol ammo, falls through to the
                         // revolver ammo check.
-                        if (InventoryController.instance.gunEQ.gunType == gun_type.pistol && InventoryController.instance.pistol_ammo > 0)
+                        if (InventoryController.instance.gunEQ.gunType == Gun_Item.GunType.Pistol && InventoryController.instance.pistol_ammo > 0)
                         {
                             Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
                             {

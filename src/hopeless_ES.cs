@@ -81,6 +81,7 @@ public class hopeless_ES : EnemyStats
 						hope++;
                         InventoryController.instance.GetHealing(1);
                         enemySattack -= 2;
+                        TryFindHope();
                     }
 					else if(hope < 2)
 					{
