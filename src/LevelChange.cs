@@ -12,6 +12,11 @@ public class LevelChange : MonoBehaviour
 
     public GameObject LoadScreen;
 
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Player"))
+            StartCoroutine(LoadingScreenProgress());
+    }
 
     IEnumerator LoadingScreenProgress()
     {
@@ -24,6 +29,7 @@ public class LevelChange : MonoBehaviour
             // Unity reports load progress only up to 0.9, so dividing by 0.9 maps it to 0..1. For
             // example, 0.45 gives 0.5.
             float progress = Mathf.Clamp01(operation.progress / 0.9f);
+            Slider.value = progress;
 
             yield return null;
         }
