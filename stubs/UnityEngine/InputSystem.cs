@@ -27,8 +27,12 @@ namespace UnityEngine.InputSystem
         // Host: press an action by name on every enabled action of that name.
         public static void Press(string name, object value = null)
         {
-            foreach (var a in Matching(name)) a.started?.Invoke(new CallbackContext { value = value });
-            foreach (var a in Matching(name)) a.performed?.Invoke(new CallbackContext { value = value });
+            foreach (var a in Matching(name))
+            {
+                if (!a.enabled) continue;
+                a.started?.Invoke(new CallbackContext { value = value });
+                a.performed?.Invoke(new CallbackContext { value = value });
+            }
         }
         public static void Release(string name)
         {
