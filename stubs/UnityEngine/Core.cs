@@ -80,9 +80,10 @@ namespace UnityEngine
                 var r = new RectTransform();
                 r.CopyFrom(transform);
                 r.gameObject = this;
+                if (r.parentT != null) r.parentT.children[r.parentT.children.IndexOf(transform)] = r;
+                Host.components[Host.components.IndexOf(transform)] = r;
                 components[0] = r;
                 foreach (var ch in r.children) ch.parentT = r;
-                if (r.parentT != null) r.parentT.children[r.parentT.children.IndexOf(transform)] = r;
                 return r;
             }
             foreach (var req in type.GetCustomAttributes<RequireComponent>(true))
@@ -305,7 +306,7 @@ namespace UnityEngine
                 if (!Serialized(f) || f.GetValue(o) != null) continue;
                 var t = f.FieldType;
                 if (t == typeof(string)) f.SetValue(o, "");
-                else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0)); // Unity leaves [,] arrays unserialized
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
                 else if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) f.SetValue(o, Activator.CreateInstance(t));
             }
