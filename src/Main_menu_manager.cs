@@ -518,7 +518,7 @@ public class Main_menu_manager : MonoBehaviour
                 float somevar = 600f / Screen.currentResolution.height;
                 somevar = 800f / somevar;
 
-                Screen.SetResolution((int)somevar, setWidth, true);
+                Screen.SetResolution(Mathf.RoundToInt(somevar), setWidth, true);
 
                 PlayerPrefs.SetInt("FullScreen", 1);
             }

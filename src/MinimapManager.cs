@@ -52,8 +52,8 @@ public class MinimapManager : MonoBehaviour
         {
             return;
         }
-        // Below 2 the zoom steps down by 0.25, so going down from 2 gives 1.75. The lower limit is
-        // 0.25.
+        // Below 2 the zoom steps down by 0.25, so going down from 2 gives 1, then 0.75. The lower
+        // limit is 0.25.
         if (SF < 2)
         {
             SF -= .25f;
