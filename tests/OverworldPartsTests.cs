@@ -1,0 +1,226 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// J20 minimap, J21 audio, J22 door, health bar, sticker zone, quest window, level change (issue 9), pause (J17).
+public class OverworldPartsTests : TestBase
+{
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+    static void NoErrors() => Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
+
+    // Every clip named as its field; each sound is a copy of soundObject.
+    static AudioManager Audio()
+    {
+        var audio = Make<AudioManager>("audio");
+        foreach (var f in typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            f.SetValue(audio, new AudioClip { name = f.Name });
+        audio.soundObject = new GameObject("sound", typeof(AudioSource));
+        return audio;
+    }
+
+    static InteractionController Player()
+    {
+        var player = Make<InteractionController>("Sashley");
+        player.detectionPoint = player.transform;
+        player.detectionLayer = 1;
+        return player;
+    }
+
+    static MinimapManager Minimap()
+    {
+        var map = Make<MinimapManager>("minimap");
+        map.MapObject = new GameObject("map");
+        map.MapObject.SetActive(false);
+        map.MapRect = (RectTransform)new GameObject("map image", typeof(RectTransform)).transform;
+        map.MapRect.SetParent(map.MapObject.transform, false);
+        return map;
+    }
+
+    static Button ButtonTo(UnityEngine.Events.UnityAction action)
+    {
+        var button = Make<Button>("button");
+        button.onClick.AddListener(action);
+        return button;
+    }
+
+    [Fact]
+    public void Map_ShowsOnMapAndHidesOnMapAgain()
+    {
+        var map = Minimap();
+        Host.Press("Map");
+        Assert.True(map.MapObject.activeSelf);
+        Host.Press("Map");
+        Assert.False(map.MapObject.activeSelf);
+    }
+
+    [Fact]
+    public void MapZoom_StepsByAQuarterBelowOneAndByOneAbove_WithinAQuarterAndFive()
+    {
+        var map = Minimap();
+        Button zoomIn = ButtonTo(map.UpscaleMap), zoomOut = ButtonTo(map.DownscaleeMap);
+        var scales = "----++++++++----".Select(c =>
+        {
+            (c == '+' ? zoomIn : zoomOut).onClick.Invoke();
+            return map.MapRect.localScale.x;
+        });
+        Assert.Equal(new[] { .75f, .5f, .25f, .25f, .5f, .75f, 1, 2, 3, 4, 5, 5, 4, 3, 2, 1 }, scales.ToArray());
+    }
+
+    [Fact]
+    public void Audio_EachEffectPlaysItsClipOnce_MusicLoopsOneTrack()
+    {
+        var audio = Audio();
+        var names = "inventoryOpen lever pneumatic_doors consume hitsound save generic_dialogue_01 aden_dialogue_01 shot_01 udar correct soda_drop salafan_drop chest_open chest_close".Split(' ');
+        for (int i = 0; i < names.Length; i++)
+        {
+            audio.PlaySFX(names[i]);
+            Assert.Equal(i + 1, audio.transform.childCount);
+            var sound = audio.transform.GetChild(i).GetComponent<AudioSource>();
+            var clips = names[i] == "udar" ? new[] { "sfx_udar_01", "sfx_udar_02" }
+                : new[] { names[i].Contains("dialogue") ? "sfx_dia_" + names[i].Replace("dialogue_", "") : "sfx_" + names[i] };
+            Assert.Contains(sound.clip.name, clips);
+            Assert.Equal((1, false), (sound.playCount, sound.loop));
+        }
+
+        audio.PlayMusic(13);
+        var first = audio.currentMusicObject;
+        audio.PlayMusic(19);
+        audio.PlayMusic(7); // no such track: the current one goes on
+        Host.Frame();
+        Assert.False(first);
+        var music = audio.transform.Cast<Transform>().Select(t => t.GetComponent<AudioSource>()).Where(s => s.loop).ToList();
+        Assert.Single(music);
+        Assert.Equal(("music_19", 1), (music[0].clip.name, music[0].playCount));
+        Assert.Same(music[0].gameObject, audio.currentMusicObject);
+    }
+
+    [Fact]
+    public void Door_OpensAndClosesWithItsSounds_FromItsLever()
+    {
+        Player();
+        var door = Make<door_script>("door", null, false);
+        var animator = door.gameObject.AddComponent<Animator>();
+        AudioSource open = Make<AudioSource>("open", door.transform), close = Make<AudioSource>("close", door.transform);
+        Set(door, "SoundOpen", open);
+        Set(door, "SoundClose", close);
+        door.gameObject.SetActive(true);
+        Make<BoxCollider2D>("lever").gameObject.AddComponent<Silent_Button>().customEvent.AddListener(door.DoorControll);
+        Host.Frame();
+
+        Host.Press("interact");
+        Assert.Equal((true, 1, 0), (animator.GetBool("open"), open.playCount, close.playCount));
+        Host.Press("interact");
+        Assert.Equal((false, 1, 1), (animator.GetBool("open"), open.playCount, close.playCount));
+        NoErrors();
+    }
+
+    [Fact]
+    public void HealthBar_ShowsLostHealthWithAHit_IgnoresHealingAndHitsAfterDeath()
+    {
+        var audio = Audio();
+        var bar = Make<HealthBar>("health bar");
+        bar.fillBar = Make<Image>("fill", bar.transform);
+        bar.helthText = Make<Text>("text", bar.transform);
+
+        bar.LoseHealth(30);
+        Assert.Equal((70, .7f, "70/ 100"), (bar.health, bar.fillBar.fillAmount, bar.helthText.text));
+        Assert.Equal("sfx_hitsound", audio.transform.GetChild(0).GetComponent<AudioSource>().clip.name);
+        bar.LoseHealth(-5);
+        Assert.Equal(70, bar.health);
+        bar.LoseHealth(80);
+        Assert.Contains("You died...", Host.Log);
+        bar.LoseHealth(5);
+        Assert.Equal((-10, "-10/ 100"), (bar.health, bar.helthText.text));
+    }
+
+    [Fact]
+    public void StickerZone_DimsWhileAGameControllerIsInside()
+    {
+        var zone = Make<ControllerStickerZone>("sticker zone");
+        zone.sprite = zone.gameObject.AddComponent<Image>();
+        zone.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        var pad = Make<BoxCollider2D>("pad");
+        pad.tag = "GameController";
+        var other = Make<BoxCollider2D>("other");
+        pad.transform.position = other.transform.position = new Vector3(5, 0, 0);
+        Host.Frame();
+
+        other.transform.position = Vector3.zero;
+        Host.Frame();
+        Assert.Equal(Color.white, zone.sprite.color);
+        other.transform.position = new Vector3(5, 0, 0);
+        pad.transform.position = Vector3.zero;
+        Host.Frame();
+        Assert.Equal((Color)new Color32(155, 155, 155, 255), zone.sprite.color);
+        pad.transform.position = new Vector3(5, 0, 0);
+        Host.Frame();
+        Assert.Equal(Color.white, zone.sprite.color);
+    }
+
+    [Fact]
+    public void LevelChange_PlayerWalkingIn_ShowsItsLoadingScreenAndLoadsItsLevel()
+    {
+        var change = Make<LevelChange>("to level 2");
+        change.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        change.levelToLoad = 2;
+        change.LoadScreen = new GameObject("loading screen");
+        change.LoadScreen.SetActive(false);
+        change.Slider = Make<Slider>("bar", change.LoadScreen.transform);
+        var player = Make<BoxCollider2D>("Sashley");
+        player.tag = "Player";
+        var npc = Make<BoxCollider2D>("npc");
+        player.transform.position = npc.transform.position = new Vector3(5, 0, 0);
+        Host.Frame();
+
+        npc.transform.position = Vector3.zero;
+        Host.Run(0.1f);
+        Assert.Equal((0, false), (SceneManager.GetActiveScene().buildIndex, change.LoadScreen.activeSelf));
+        player.transform.position = Vector3.zero;
+        Host.Run(0.1f);
+        Assert.Equal((2, true, 1f), (SceneManager.GetActiveScene().buildIndex, change.LoadScreen.activeSelf, change.Slider.value));
+    }
+
+    [Fact]
+    public void Pause_StopsTimeAndClosesQuestWindowAndInventory_PressingAgainResumes()
+    {
+        var hero = Make<HeroStats>("hero");
+        var battle = Make<BattleSystem>("battle", null, false);
+        battle.SashleyUnits.Add(hero);
+        for (int i = 0; i < 6; i++) battle.ACTtexts[i] = new GameObject("act", typeof(Text), typeof(Button)).GetComponent<Text>();
+        for (int i = 0; i < 3; i++) battle.EnemyImages[i] = new GameObject("enemy", typeof(Image), typeof(Animator)).GetComponent<Image>();
+        battle.gameObject.SetActive(true);
+        var inventory = Make<InventoryController>("inventory");
+        inventory.ui_Window = new GameObject("inventory window");
+        var player = Player();
+        Audio();
+        var quests = Make<QuestManager>("quests");
+        quests.QuestWindow = new GameObject("quest window");
+        quests.QuestWindow.SetActive(false);
+        var menu = Make<Main_menu_manager>("pause menu", null, false);
+        menu.SavesList = new GameObject("saves");
+        Make<Pause_Menu>("pause").PauseMenu = menu.gameObject;
+        Host.Frame();
+
+        ButtonTo(() => quests.ShowQuestWindow(true)).onClick.Invoke();
+        Assert.True(quests.QuestWindow.activeSelf);
+        (inventory.isOpen, player.PIsBusy) = (true, true); // as Inventory leaves it open
+
+        Host.Press("PauseMenu");
+        Assert.Equal((true, 0f, true), (menu.gameObject.activeSelf, Time.timeScale, player.GameOnPause));
+        Assert.Equal((false, false, false, false), (quests.QuestWindow.activeSelf, inventory.ui_Window.activeSelf, inventory.isOpen, player.PIsBusy));
+        float time = Time.time;
+        Host.Run(0.5f);
+        Assert.Equal(time, Time.time);
+
+        Host.Press("PauseMenu");
+        Assert.Equal((false, 1f, false), (menu.gameObject.activeSelf, Time.timeScale, player.GameOnPause));
+        Host.Run(0.1f);
+        Assert.True(Time.time > time);
+        NoErrors();
+    }
+}

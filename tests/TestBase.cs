@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The scripts keep static singletons (BattleSystem.instance and others), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts in a fresh world of the stand-in: no objects, time 0, a new PlayerPrefs folder.
+public abstract class TestBase : IDisposable
+{
+    protected TestBase() { Host.Reset(); }
+
+    public void Dispose() { Host.Reset(); }
+
+    protected static T Make<T>(string name, Transform parent = null, bool active = true) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+}
