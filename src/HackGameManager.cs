@@ -204,29 +204,31 @@ public class HackGameManager : MonoBehaviour, IDropHandler
         {
             return;
         }
+        // Every neighbour of another colour is visited, so all branches change; a white walk stops
+        // once it reached a core, whose blue flood has already recoloured this wire.
         Collider2D CurrentTestCollider = Physics2D.OverlapCircle(ThisCurrentWiresPos + new Vector3(0, 36, 0), 0.2f, WiresLayer);
         if (CurrentTestCollider != null && GetWireColor(CurrentTestCollider) != color)
         {
             ChangeWireColor(CurrentTestCollider, color);
-            return;
+            if (ThisWires.color != color) return;
         }
         CurrentTestCollider = Physics2D.OverlapCircle(ThisCurrentWiresPos + new Vector3(0, -36, 0), 0.2f, WiresLayer);
         if (CurrentTestCollider != null && GetWireColor(CurrentTestCollider) != color)
         {
             ChangeWireColor(CurrentTestCollider, color);
-            return;
+            if (ThisWires.color != color) return;
         }
         CurrentTestCollider = Physics2D.OverlapCircle(ThisCurrentWiresPos + new Vector3(-36, 0, 0), 0.2f, WiresLayer);
         if (CurrentTestCollider != null && GetWireColor(CurrentTestCollider) != color)
         {
             ChangeWireColor(CurrentTestCollider, color);
-            return;
+            if (ThisWires.color != color) return;
         }
         CurrentTestCollider = Physics2D.OverlapCircle(ThisCurrentWiresPos + new Vector3(36, 0, 0), 0.2f, WiresLayer);
         if (CurrentTestCollider != null && GetWireColor(CurrentTestCollider) != color)
         {
             ChangeWireColor(CurrentTestCollider, color);
-            return;
+            if (ThisWires.color != color) return;
         }
     }
 
@@ -251,8 +253,9 @@ public class HackGameManager : MonoBehaviour, IDropHandler
         }
 
         HackerControllerCurrent.PlacedWires.Remove(Wire.gameObject);
-        // Destroy is deferred to end of frame, so the removed wire's collider can still be found
-        // by the neighbour probes below. It still counts in their sprite choice this frame.
+        // Destroy is deferred to end of frame, so the collider is switched off first: the neighbour
+        // probes below must not find the removed wire.
+        Wire.enabled = false;
         Destroy(Wire.gameObject);
 
         Collider2D CurrentTestCollider = Physics2D.OverlapCircle(pos + new Vector3(0, 36, 0), 0.2f, WiresLayer);
