@@ -170,7 +170,8 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
     {
         // Y is negated because screen y grows upward while rows grow downward; for example, an
         // offset of (100, -60) gives cell (2, 1).
-        return new Vector2Int((int)(vector3.x / tileSizeWidth),-(int)(vector3.y / tileSizeHeight));
+        // Floored, so an offset just left of or above the grid gives -1 and is refused, not cell 0.
+        return new Vector2Int(Mathf.FloorToInt(vector3.x / tileSizeWidth), Mathf.FloorToInt(-vector3.y / tileSizeHeight));
     }
     public bool TakeCells(Chocolate_piece chocolate_Piece, PointerEventData pointerEventData, bool ACTtype)
     {
