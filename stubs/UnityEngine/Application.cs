@@ -1,4 +1,4 @@
-// Stand-in for Unity's API (scenes, application, screen, settings, sound, resources): Unity can't run here. See README.md.
+// Stand-in for Unity's API (scenes, application, screen, settings, sound): Unity can't run here. See README.md.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -85,23 +85,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) =>
             values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
-    }
-
-    // Reads assets from the Resources folder beside the program.
-    public static class Resources
-    {
-        public static T Load<T>(string path) where T : Object
-        {
-            var dir = Path.Combine(AppContext.BaseDirectory, "Resources");
-            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*", SearchOption.AllDirectories).FirstOrDefault() : null;
-            if (file == null || typeof(T) != typeof(TextAsset)) return null;
-            return (T)(Object)new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = System.IO.File.ReadAllText(file) };
-        }
     }
 
     public class AudioClip : Object { }

@@ -255,11 +255,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -522,7 +517,6 @@ namespace UnityEngine
                 {
                     case IEnumerator inner: c.stack.Push(inner); continue;
                     case WaitForSeconds w: { float until = Time.time + w.seconds; c.waiting = () => Time.time < until - 0.00001f; return; }
-                    case WaitForSecondsRealtime w: { float until = Time.unscaledTime + w.seconds; c.waiting = () => Time.unscaledTime < until - 0.00001f; return; }
                     case Coroutine other: c.waiting = () => !other.done; return;
                     case AsyncOperation op: c.waiting = () => !op.isDone; return;
                     default: return;

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     public class Sprite : Object { }
-    public class Texture2D : Object { }
     public class RuntimeAnimatorController : Object { }
 
     public class Renderer : Component
