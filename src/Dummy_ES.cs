@@ -55,7 +55,7 @@ public class Dummy_ES : EnemyStats
 		enemySname_key = "ENEMIES_Dummy_01_name";
 		enemySfullname_key = "ENEMIES_Dummy_01_fullname";
     }
-	public int AttackStage = 1;
+	public int AttackStage = 0;
     public bool Repeat = true;
     public GameObject AfterAttackDialogue;
     public GameObject AfterActDialogue;
