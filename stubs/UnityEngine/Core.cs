@@ -362,6 +362,7 @@ namespace UnityEngine
             EventSystems.EventSystem.current = null;
             SceneManagement.SceneManager.Reset();
             Time.time = Time.unscaledTime = Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
+            Random.InitState(0);
             Application.Reset(keepFiles);
             Physics2D.Reset();
         }
