@@ -56,13 +56,6 @@ public class MenuTests : TestBase
         menu.gameObject.SetActive(true);
     }
 
-    static Button ButtonTo(UnityEngine.Events.UnityAction action)
-    {
-        var button = Make<Button>("button");
-        button.onClick.AddListener(action);
-        return button;
-    }
-
     [Fact]
     public void Settings_AreSavedAndRestoredAtTheNextStart()
     {

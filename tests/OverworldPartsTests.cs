@@ -41,13 +41,6 @@ public class OverworldPartsTests : TestBase
         return map;
     }
 
-    static Button ButtonTo(UnityEngine.Events.UnityAction action)
-    {
-        var button = Make<Button>("button");
-        button.onClick.AddListener(action);
-        return button;
-    }
-
     [Fact]
     public void Map_ShowsOnMapAndHidesOnMapAgain()
     {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The scripts keep static singletons (BattleSystem.instance and others), so tests run one at a time.
@@ -18,5 +19,13 @@ public abstract class TestBase : IDisposable
         go.SetActive(active);
         go.transform.SetParent(parent, false);
         return go.AddComponent<T>();
+    }
+
+    // A button whose click runs the action, as the scene's inspector wires it.
+    protected static Button ButtonTo(UnityEngine.Events.UnityAction action)
+    {
+        var button = Make<Button>("button");
+        button.onClick.AddListener(action);
+        return button;
     }
 }
