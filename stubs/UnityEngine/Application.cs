@@ -23,7 +23,6 @@ namespace UnityEngine
         // The host may point this at another folder; PlayerPrefs and save files live there.
         public static string persistentDataPath { get { Directory.CreateDirectory(path); return path; } set { path = value; PlayerPrefs.Load(); } }
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         // Recorded for the host: Quit was called.
         public static bool quitCalled;
         public static void Quit() { quitCalled = true; Debug.Log("Application.Quit"); }
@@ -92,15 +91,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
-        public float volume = 1;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public bool loop;
         public bool isPlaying { get; private set; }
         // How many times Play was called, kept for the host.
         public int playCount;
         public void Play() { isPlaying = true; playCount++; }
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) { playCount++; }
     }
 }
 

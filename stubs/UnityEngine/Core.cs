@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { if (obj) Host.pendingDestroy.Add(obj); }
         public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else Host.invokes.Add(new Host.Invocation { time = Time.time + t, action = () => Destroy(obj) }); }
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Host.objects.Where(g => g.activeInHierarchy).Cast<Object>().Concat(Host.components.Where(c => c is not Behaviour b || b.enabledValue).Where(c => c.gameObject.activeInHierarchy)).OfType<T>().ToArray();
     }
@@ -98,7 +96,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public T GetComponentInParent<T>()
         {
             for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent(typeof(T)); if (c != null) return (T)(object)c; }
@@ -185,7 +182,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
@@ -216,7 +212,6 @@ namespace UnityEngine
                 else if (awoken) Host.Send(this, "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -232,9 +227,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => Host.StopCoroutines(this);
         public void Invoke(string methodName, float time) =>
             Host.invokes.Add(new Host.Invocation { owner = this, time = Time.time + time, action = () => Host.Send(this, methodName) });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -272,7 +264,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
@@ -361,7 +352,7 @@ namespace UnityEngine
             InputSystem.Gamepad.all.Clear();
             EventSystems.EventSystem.current = null;
             SceneManagement.SceneManager.Reset();
-            Time.time = Time.unscaledTime = Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
+            Time.time = Time.unscaledTime = Time.deltaTime = 0; Time.timeScale = 1;
             Random.InitState(0);
             Application.Reset(keepFiles);
             Physics2D.Reset();
@@ -395,7 +386,6 @@ namespace UnityEngine
             foreach (var i in invokes.Where(i => i.time <= Time.time + 0.00001f).ToList())
                 if (invokes.Remove(i) && (i.owner is null || !i.owner.destroyed)) Guard(i.action);
             foreach (var b in Live()) Send(b, "LateUpdate");
-            Time.frameCount++;
             FlushDestroy();
             SceneManagement.SceneManager.Finish();
         }
@@ -535,10 +525,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute { public Type type; public RequireComponent(Type type) { this.type = type; } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 
         // The collider's box in world units: centre and half size.
         internal virtual (Vector2 centre, Vector2 half) Box() => (transform.position, Vector2.zero);
@@ -36,7 +35,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new(1, 1);
         public Vector2 offset;
         internal override (Vector2 centre, Vector2 half) Box()
         {
@@ -59,15 +58,12 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int GetMask(params string[] names) => 0;
     }
 
     public struct ContactFilter2D
     {
         public bool useTriggers, useLayerMask;
         public LayerMask layerMask;
-        public ContactFilter2D NoFilter() { useTriggers = true; useLayerMask = false; return this; }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
     }
 
     public static class Physics2D

@@ -12,13 +12,11 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class Canvas : Behaviour
@@ -40,13 +38,11 @@ namespace UnityEngine
         public readonly List<string> triggers = new();
         public string state;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
         public void Play(string stateName) => state = stateName;
         public void Play(string stateName, int layer, float normalizedTime = 0) => state = stateName;
     }
@@ -63,7 +59,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
     public class UnityEvent<T0> : UnityEventBase
@@ -71,7 +66,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }
@@ -84,7 +78,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
-        public GameObject firstSelectedGameObject;
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
@@ -97,7 +90,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position, delta;
-        public GameObject pointerDrag, pointerEnter;
+        public GameObject pointerDrag;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
@@ -118,13 +111,11 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
-        public int fontSize = 14;
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
@@ -147,8 +138,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Navigation navigation = Navigation.defaultNavigation;
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
+        public Image image => GetComponent<Image>();
         public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
@@ -197,8 +187,5 @@ namespace UnityEngine.UI
         public DropdownEvent onValueChanged = new();
         [SerializeField] int m_Value;
         public int value { get => m_Value; set { if (value == m_Value) return; m_Value = value; onValueChanged.Invoke(value); } }
-        public void RefreshShownValue() { }
-        public void ClearOptions() => options.Clear();
-        public void AddOptions(List<string> list) { foreach (var s in list) options.Add(new OptionData(s)); }
     }
 }
