@@ -301,21 +301,32 @@ namespace UnityEngine
         internal static void Remap(object copy, Dictionary<Object, Object> map)
         {
             foreach (var f in Fields(copy.GetType()))
+                if (Serialized(f)) f.SetValue(copy, Copy(f.GetValue(copy), map));
+        }
+
+        // A serialized value as the copy holds it: its own lists, arrays and events; objects of the copied
+        // hierarchy point at their copies.
+        static object Copy(object v, Dictionary<Object, Object> map)
+        {
+            switch (v)
             {
-                var v = f.GetValue(copy);
-                if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(copy, n); }
-                else if (v is Array a)
-                {
+                case Object o:
+                    return map.TryGetValue(o, out var n) ? n : o;
+                case Array a:
                     var na = (Array)a.Clone();
-                    for (int i = 0; i < na.Length; i++) if (na.GetValue(i) is Object e && map.TryGetValue(e, out var n)) na.SetValue(n, i);
-                    f.SetValue(copy, na);
-                }
-                else if (v is IList l && v.GetType().IsGenericType && Serialized(f))
-                {
+                    for (int i = 0; i < na.Length; i++) na.SetValue(Copy(na.GetValue(i), map), i);
+                    return na;
+                case IList l when v.GetType().IsGenericType:
                     var nl = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var e in l) nl.Add(e is Object eo && map.TryGetValue(eo, out var n) ? n : e);
-                    f.SetValue(copy, nl);
-                }
+                    foreach (var e in l) nl.Add(Copy(e, map));
+                    return nl;
+                case Events.UnityEventBase e:
+                    var ne = (Events.UnityEventBase)Activator.CreateInstance(v.GetType());
+                    foreach (var d in e.persistent)
+                        ne.persistent.Add(d.Target is Object t && map.TryGetValue(t, out var nt) ? Delegate.CreateDelegate(d.GetType(), nt, d.Method) : d);
+                    return ne;
+                default:
+                    return v;
             }
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's API (UI, events, event system, rendering components): Unity can't run here. See README.md.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -53,20 +54,32 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        // Listeners set in the scene's inspector: RemoveAllListeners keeps them and a copy carries them.
+        internal readonly List<Delegate> persistent = new();
+        internal readonly List<Delegate> listeners = new();
+        public void RemoveAllListeners() => listeners.Clear();
+        internal Delegate[] Calls() => persistent.Concat(listeners).ToArray();
+    }
     public class UnityEvent : UnityEventBase
     {
-        readonly List<UnityAction> listeners = new();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        public void Invoke() { foreach (UnityAction l in Calls()) l(); }
     }
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> listeners = new();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in Calls()) l(arg0); }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    // What Unity's editor does for a listener set in the inspector: the host wires a scene's listeners with it.
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) => unityEvent.persistent.Add(call);
     }
 }
 
