@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -48,16 +46,9 @@ public class Localization_Manager : MonoBehaviour
     static Dictionary<string, string[]> LoadTable()
     {
         var result = new Dictionary<string, string[]>();
-        string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Localization.csv");
-
-        if (!File.Exists(path))
-        {
-            Debug.LogError("No localization table at " + path);
-            return result;
-        }
 
         // Первая строка - заголовок (key,en,ru).
-        string[] lines = File.ReadAllLines(path);
+        string[] lines = Resources.Load<TextAsset>("Localization").text.Split('\n');
         for (int i = 1; i < lines.Length; i++)
         {
             if (lines[i].Trim() == "")
@@ -83,13 +74,25 @@ public class Localization_Manager : MonoBehaviour
             char c = line[i];
             if (quoted)
             {
-                if (c == '"' && i + 1 < line.Length && line[i + 1] == '"') { cell.Append('"'); i++; }
-                else if (c == '"') quoted = false;
-                else cell.Append(c);
+                if (c == '"' && i + 1 < line.Length && line[i + 1] == '"')
+                {
+                    cell.Append('"');
+                    i++;
+                }
+                else if (c == '"')
+                    quoted = false;
+                else
+                    cell.Append(c);
             }
-            else if (c == '"') quoted = true;
-            else if (c == ',') { cells.Add(cell.ToString()); cell.Clear(); }
-            else cell.Append(c);
+            else if (c == '"')
+                quoted = true;
+            else if (c == ',')
+            {
+                cells.Add(cell.ToString());
+                cell.Clear();
+            }
+            else
+                cell.Append(c);
         }
         cells.Add(cell.ToString());
         return cells;

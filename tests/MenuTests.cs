@@ -50,6 +50,7 @@ public class MenuTests : TestBase
         appu.onValueChanged.AddListener(_ => menu.ChangeAssetsPPU());
         menu.textAPPU = Make<Text>("appu value", appu.transform);
         resolution = menu.ScreenResolutionFactorDropdown = Make<Dropdown>("resolution");
+        foreach (var o in new[] { "800x600", "1600x1200", "2400x1800" }) resolution.options.Add(new Dropdown.OptionData(o));
         resolution.onValueChanged.AddListener(menu.ScreenResolutionFactorChange);
         fullScreen = menu.FullScreenToggleButton = Make<Toggle>("full screen");
         fullScreen.onValueChanged.AddListener(menu.FullScreenChange);

@@ -19,7 +19,8 @@ namespace UnityEngine
     public static class Application
     {
         static readonly string defaultPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SXS");
-        static string path = defaultPath;
+        internal static string path = defaultPath;
+        static string made;
         // The host may point this at another folder; PlayerPrefs and save files live there.
         public static string persistentDataPath { get { Directory.CreateDirectory(path); return path; } set { path = value; PlayerPrefs.Load(); } }
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
@@ -29,8 +30,13 @@ namespace UnityEngine
         internal static void Reset(bool keepFiles)
         {
             quitCalled = false;
-            if (!keepFiles) persistentDataPath = Path.Combine(Path.GetTempPath(), "sxs-" + Guid.NewGuid().ToString("N"));
-            else PlayerPrefs.Load();
+            // Without keepFiles: the folder that the last reset made goes, and a new one is made when first used.
+            if (!keepFiles)
+            {
+                if (made != null && Directory.Exists(made)) Directory.Delete(made, true);
+                path = made = Path.Combine(Path.GetTempPath(), "sxs-" + Guid.NewGuid().ToString("N"));
+            }
+            PlayerPrefs.Load();
         }
     }
 
@@ -63,8 +69,9 @@ namespace UnityEngine
         internal static void Load()
         {
             values = new();
-            if (!System.IO.File.Exists(File)) return;
-            foreach (var line in System.IO.File.ReadAllLines(File))
+            var file = Path.Combine(Application.path, "PlayerPrefs.txt"); // read without making the folder
+            if (!System.IO.File.Exists(file)) return;
+            foreach (var line in System.IO.File.ReadAllLines(file))
             {
                 int i = line.IndexOf('=');
                 if (i > 0) values[line[..i]] = line[(i + 1)..];
@@ -84,6 +91,22 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) =>
             values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
+    }
+
+    public class TextAsset : Object
+    {
+        public string text;
+    }
+
+    // Reads the Resources folder that the build copies beside it, as Unity reads the project's Resources folders.
+    public static class Resources
+    {
+        public static T Load<T>(string path) where T : Object
+        {
+            var dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } as T;
+        }
     }
 
     public class AudioClip : Object { }

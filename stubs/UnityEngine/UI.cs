@@ -199,6 +199,18 @@ namespace UnityEngine.UI
         public List<OptionData> options = new();
         public DropdownEvent onValueChanged = new();
         [SerializeField] int m_Value;
-        public int value { get => m_Value; set { if (value == m_Value) return; m_Value = value; onValueChanged.Invoke(value); } }
+        // As in Unity: kept within the options; a set while there are none is ignored.
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                if (options.Count == 0) return;
+                value = Mathf.Clamp(value, 0, options.Count - 1);
+                if (value == m_Value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 }
