@@ -11,10 +11,9 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, OSXPlayer = 1, LinuxPlayer = 13, WebGLPlayer = 17, Android = 11, IPhonePlayer = 8 }
+    public enum RuntimePlatform { LinuxPlayer = 13, WebGLPlayer = 17 }
 
     public static class Application
     {
@@ -42,7 +41,7 @@ namespace UnityEngine
 
     public struct Resolution
     {
-        public int width, height, refreshRate;
+        public int width, height;
     }
 
     public static class Screen
@@ -51,7 +50,7 @@ namespace UnityEngine
         public static int height { get; private set; } = 600;
         public static bool fullScreen { get; set; }
         // The display's resolution; the host may set it.
-        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080 };
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
     }
 
@@ -81,16 +80,12 @@ namespace UnityEngine
         static void Set(string key, string value) { values[key] = value; Save(); }
 
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) =>
             values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) =>
             values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var r) ? r : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
     }
 
     public class TextAsset : Object
@@ -115,11 +110,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
         // How many times Play was called, kept for the host.
         public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
-        public void Stop() => isPlaying = false;
+        public void Play() => playCount++;
     }
 }
 
@@ -142,7 +135,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex;
-        public string name => "Scene" + buildIndex;
     }
 
     public static class SceneManager
@@ -167,7 +159,6 @@ namespace UnityEngine.SceneManagement
             foreach (var (op, index) in loading.ToList())
             {
                 loading.Remove((op, index));
-                if (!op.allowSceneActivation) continue;
                 foreach (var g in Host.objects.Where(g => g.transform.parent == null).ToList()) Host.DestroyNow(g);
                 active = index;
                 op.progress = 1;

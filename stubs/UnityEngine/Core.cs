@@ -23,10 +23,8 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            if (original is ScriptableObject so) return (T)(Object)so.CloneAsset();
             var go = original as GameObject ?? ((Component)(Object)original).gameObject;
             var copy = go.CloneHierarchy(parent);
             if (original is GameObject) return (T)(Object)copy;
@@ -41,7 +39,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { if (obj) Host.pendingDestroy.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else Host.invokes.Add(new Host.Invocation { time = Time.time + t, action = () => Destroy(obj) }); }
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Host.objects.Where(g => g.activeInHierarchy).Cast<Object>().Concat(Host.components.Where(c => c is not Behaviour b || b.enabledValue).Where(c => c.gameObject.activeInHierarchy)).OfType<T>().ToArray();
     }
@@ -136,7 +133,6 @@ namespace UnityEngine
         {
             foreach (var c in components.OfType<MonoBehaviour>().ToList()) Host.Send(c, methodName, value);
         }
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
         internal GameObject CloneHierarchy(Transform parent)
         {
@@ -181,7 +177,6 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
@@ -224,7 +219,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) => Host.coroutines.RemoveAll(c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Host.coroutines.Remove(routine);
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
         public void Invoke(string methodName, float time) =>
             Host.invokes.Add(new Host.Invocation { owner = this, time = Time.time + time, action = () => Host.Send(this, methodName) });
     }
@@ -238,7 +232,6 @@ namespace UnityEngine
             Serializer.FillDefaults(o);
             return o;
         }
-        internal ScriptableObject CloneAsset() => (ScriptableObject)MemberwiseClone();
     }
 
     public class YieldInstruction { }
@@ -259,9 +252,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
     }
@@ -363,7 +354,7 @@ namespace UnityEngine
             InputSystem.Gamepad.all.Clear();
             EventSystems.EventSystem.current = null;
             SceneManagement.SceneManager.Reset();
-            Time.time = Time.unscaledTime = Time.deltaTime = 0; Time.timeScale = 1;
+            Time.time = Time.deltaTime = 0; Time.timeScale = 1;
             Random.InitState(0);
             Application.Reset(keepFiles);
             Physics2D.Reset();
@@ -380,8 +371,6 @@ namespace UnityEngine
         public static void Frame()
         {
             RunStarts();
-            Time.unscaledDeltaTime = FrameTime;
-            Time.unscaledTime += FrameTime;
             if (Time.timeScale > 0)
             {
                 Time.deltaTime = Time.fixedDeltaTime;

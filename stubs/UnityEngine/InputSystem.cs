@@ -55,7 +55,6 @@ namespace UnityEngine.InputSystem
     {
         public static readonly List<Gamepad> all = new();
         public static Gamepad current => all.Count > 0 ? all[all.Count - 1] : null;
-        public float lowFrequency, highFrequency;
-        public void SetMotorSpeeds(float low, float high) { lowFrequency = low; highFrequency = high; }
+        public void SetMotorSpeeds(float low, float high) { }
     }
 }

@@ -27,8 +27,7 @@ namespace UnityEngine
         public int OverlapCollider(ContactFilter2D filter, List<Collider2D> results)
         {
             results.Clear();
-            results.AddRange(Physics2D.Colliders().Where(c => c != this && (!filter.useLayerMask || (filter.layerMask & (1 << c.gameObject.layer)) != 0)
-                && (filter.useTriggers || !c.isTrigger) && Meets(c)));
+            results.AddRange(Physics2D.Colliders().Where(c => c != this && (filter.useTriggers || !c.isTrigger) && Meets(c)));
             return results.Count;
         }
     }
@@ -36,18 +35,16 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new(1, 1);
-        public Vector2 offset;
         internal override (Vector2 centre, Vector2 half) Box()
         {
             var s = transform.lossyScale;
-            return ((Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y), new Vector2(Mathf.Abs(size.x * s.x) / 2, Mathf.Abs(size.y * s.y) / 2));
+            return ((Vector2)transform.position, new Vector2(Mathf.Abs(size.x * s.x) / 2, Mathf.Abs(size.y * s.y) / 2));
         }
     }
 
     public class Rigidbody2D : Component
     {
         internal Vector2? moveTo;
-        public Vector2 velocity;
         public float gravityScale = 1;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public void MovePosition(Vector2 position) { moveTo = position; }
@@ -62,8 +59,7 @@ namespace UnityEngine
 
     public struct ContactFilter2D
     {
-        public bool useTriggers, useLayerMask;
-        public LayerMask layerMask;
+        public bool useTriggers;
     }
 
     public static class Physics2D
