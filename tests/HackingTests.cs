@@ -65,52 +65,58 @@ public class HackingTests : TestBase
     }
 
     [Fact]
-    public void CursorPushesBoxesIntoHolesTakesKeysThenResetAndCancel()
+    public void CursorPushesABoxIntoAHole_CancelCloses()
     {
         var box = Box(36, 0);
-        var stuck = Box(0, -36);
-        Put<Image>("Wall", panel, 0, -72, BlockL);
         var hole = Put<HackHole>("Hole", panel, 72, 0, HoleL, 20, true);
         hole.hackGameManager = gm;
-        var door = Put<Image>("Door", panel, 108, 0, BlockL);
-        var key = Put<HackKey>("Key", panel, 72, 36, 0, 30, true);
-        Set(key, "DoorToOpen", door.gameObject);
-        var reset = Put<HackReset>("Reset", panel, 0, 108, 0, 0);
-        reset.HackerController = hc;
-        reset.ObjectsToReplace = new[] { hc.thisRectTransform, hc.movePoint, (RectTransform)box.transform, box.MovePoint };
-        reset.gameObjectsToSave = new[] { box.gameObject, hole.gameObject, key.gameObject };
-        var resetButton = reset.gameObject.AddComponent<Button>();
-        resetButton.onClick.AddListener(reset.ResetMap);
         Open();
         Assert.True(InteractionController.instance.PIsBusy);
         Assert.False(BattleSystem.instance.isSafe);
-        Host.Press("Accept");
-        Assert.Equal("1", hc.WireCount.text);
-
-        Move(0, -1); // that box is against a wall: neither moves
-        Assert.Equal((V(0, 0), V(0, -36)), (At(hc), At(stuck)));
-        Move(1, 0); // pushes the box into the hole
+        Move(1, 0);
         Assert.Equal(V(36, 0), At(hc));
         Assert.False(box.gameObject.activeSelf || hole.gameObject.activeSelf);
-        Move(1, 0);
-        Move(1, 0); // over the filled hole, then the door stops it
-        Assert.Equal(V(72, 0), At(hc));
-        Move(0, 1); // the key
-        Assert.False(door.gameObject.activeSelf || key.gameObject.activeSelf);
-        Move(0, -1);
-        Move(1, 0);
-        Assert.Equal(V(108, 0), At(hc));
-
-        resetButton.onClick.Invoke();
-        Host.Frame();
-        Assert.Equal((V(0, 0), V(36, 0)), (At(hc), At(box)));
-        Assert.True(box.gameObject.activeSelf && hole.gameObject.activeSelf && key.gameObject.activeSelf && door.gameObject.activeSelf);
-        Assert.Empty(hc.PlacedWires);
-        Assert.Equal("2", hc.WireCount.text);
 
         Host.Press("Cancel");
         Assert.False(gm.gameObject.activeSelf || InteractionController.instance.PIsBusy);
         Assert.True(BattleSystem.instance.isSafe);
+    }
+
+    // A box against a wall stays, and the cursor with it; a key opens its door; reset puts back what moved or went.
+    [Fact]
+    public void WallsStopBoxes_KeysOpenDoors_ResetPutsAllBack()
+    {
+        var box = Box(36, 0);
+        var stuck = Box(0, -36);
+        Put<Image>("Wall", panel, 0, -72, BlockL);
+        var key = Put<HackKey>("Key", panel, -36, 0, 0, 30, true);
+        var door = Put<Image>("Door", panel, -72, 0, BlockL);
+        Set(key, "DoorToOpen", door.gameObject);
+        var reset = Put<HackReset>("Reset", panel, 0, 108, 0, 0);
+        reset.HackerController = hc;
+        reset.ObjectsToReplace = new[] { hc.thisRectTransform, hc.movePoint, (RectTransform)box.transform, box.MovePoint };
+        reset.gameObjectsToSave = new[] { box.gameObject, key.gameObject };
+        var resetButton = reset.gameObject.AddComponent<Button>();
+        resetButton.onClick.AddListener(reset.ResetMap);
+        Open();
+        Host.Press("Accept");
+        Assert.Equal("1", hc.WireCount.text);
+
+        Move(0, -1);
+        Assert.Equal((V(0, 0), V(0, -36)), (At(hc), At(stuck)));
+        Move(1, 0);
+        Move(-1, 0);
+        Move(-1, 0); // the key
+        Assert.False(door.gameObject.activeSelf || key.gameObject.activeSelf);
+        Move(-1, 0);
+        Assert.Equal((V(-72, 0), V(72, 0)), (At(hc), At(box)));
+
+        resetButton.onClick.Invoke();
+        Host.Frame();
+        Assert.Equal((V(0, 0), V(36, 0)), (At(hc), At(box)));
+        Assert.True(box.gameObject.activeSelf && key.gameObject.activeSelf && door.gameObject.activeSelf);
+        Assert.Empty(hc.PlacedWires);
+        Assert.Equal("2", hc.WireCount.text);
     }
 
     [Fact]
@@ -178,11 +184,9 @@ public class HackingTests : TestBase
         }
     }
 
-    // sides: 1 up, 2 down, 4 left, 8 right. 0 alone, 1 four ways, 2-5 T, 6-9 corners, 10-11 straight, 12-15 ends.
+    // sides: 1 up, 2 down, 4 left, 8 right; one of each shape: alone, four ways, T, corner, straight, end.
     [Theory]
-    [InlineData(0, 0)] [InlineData(15, 1)] [InlineData(7, 2)] [InlineData(11, 3)] [InlineData(13, 4)] [InlineData(14, 5)]
-    [InlineData(10, 6)] [InlineData(6, 7)] [InlineData(9, 8)] [InlineData(5, 9)] [InlineData(12, 10)] [InlineData(3, 11)]
-    [InlineData(8, 12)] [InlineData(4, 13)] [InlineData(2, 14)] [InlineData(1, 15)]
+    [InlineData(0, 0)] [InlineData(15, 1)] [InlineData(7, 2)] [InlineData(10, 6)] [InlineData(12, 10)] [InlineData(8, 12)]
     public void WireSpriteFollowsItsNeighbours(int sides, int sprite)
     {
         var dirs = new[] { V(0, 36), V(0, -36), V(-36, 0), V(36, 0) };

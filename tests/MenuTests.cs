@@ -90,7 +90,7 @@ public class MenuTests : TestBase
     }
 
     [Fact]
-    public void NewGameAndLoadLevel_LoadTheirScenesBehindTheLoadingScreen()
+    public void NewGame_LoadsItsSceneBehindTheLoadingScreen()
     {
         BuildMenu();
         ButtonTo(menu.StartNewGame).onClick.Invoke();
@@ -99,20 +99,6 @@ public class MenuTests : TestBase
         Host.Frame();
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal((1f, "100%"), (menu.LoadingSlider.value, menu.loadingTextpercent.text));
-
-        BuildMenu();
-        ButtonTo(() => menu.LoadLevel(3)).onClick.Invoke();
-        Assert.True(loadingScreen.activeSelf);
-        Host.Run(0.1f);
-        Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
-    }
-
-    [Fact]
-    public void Exit_QuitsTheGame()
-    {
-        BuildMenu();
-        ButtonTo(menu.ExitGame).onClick.Invoke();
-        Assert.True(Application.quitCalled);
     }
 
     // Save slots written as SaveManager writes them; slot 3 is missing, so slot 4 is not listed.

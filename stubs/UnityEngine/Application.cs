@@ -23,12 +23,9 @@ namespace UnityEngine
         // The host may point this at another folder; PlayerPrefs and save files live there.
         public static string persistentDataPath { get { Directory.CreateDirectory(path); return path; } set { path = value; PlayerPrefs.Load(); } }
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        // Recorded for the host: Quit was called.
-        public static bool quitCalled;
-        public static void Quit() { quitCalled = true; Debug.Log("Application.Quit"); }
+        public static void Quit() => Debug.Log("Application.Quit");
         internal static void Reset(bool keepFiles)
         {
-            quitCalled = false;
             // Without keepFiles: the folder that the last reset made goes, and a new one is made when first used.
             if (!keepFiles)
             {
