@@ -66,7 +66,7 @@ public class AimFollow_heart : damage_on_heart
         }
     }
     /// <summary>
-    /// Any collider leaving, not only the heart, switches back to the first paw sprite.
+    /// Only the heart leaving switches back to the first paw sprite.
     /// </summary>
-    void OnTriggerExit2D(Collider2D collision) { SpriteRenderer.sprite = paw1; }
+    void OnTriggerExit2D(Collider2D collision) { if (collision.CompareTag("heart")) SpriteRenderer.sprite = paw1; }
 }

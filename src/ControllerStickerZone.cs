@@ -10,8 +10,8 @@ public class ControllerStickerZone : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Only objects tagged GameController dim the zone, but any object leaving it resets the
-        // colour to white.
+        // Only objects tagged GameController dim the zone, and only their leaving turns it white
+        // again.
         if (collision.gameObject.CompareTag("GameController"))
         {
             sprite.color = new Color32(155, 155, 155, 255);
@@ -19,6 +19,9 @@ public class ControllerStickerZone : MonoBehaviour
     }
     private void OnTriggerExit2D(Collider2D collision)
     {
-        sprite.color = new Color32(255, 255, 255, 255);
+        if (collision.gameObject.CompareTag("GameController"))
+        {
+            sprite.color = new Color32(255, 255, 255, 255);
+        }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J20 minimap, J21 audio, J22 door, health bar, sticker zone, quest window, level change (issue 9), pause (J17).
+// J20 minimap, J21 audio, J22 door, health bar, sticker zone and claw paw (issue 17), quest window, level change (issue 9), pause (J17).
 public class OverworldPartsTests : TestBase
 {
     static void Set(object target, string field, object value) =>
@@ -132,7 +132,7 @@ public class OverworldPartsTests : TestBase
     }
 
     [Fact]
-    public void StickerZone_DimsWhileAGameControllerIsInside()
+    public void StickerZoneAndClawPaw_KeepTheirStateWhileAnotherLeaves_UndoItWhenTheirOwnLeaves()
     {
         var zone = Make<ControllerStickerZone>("sticker zone");
         zone.sprite = zone.gameObject.AddComponent<Image>();
@@ -140,19 +140,46 @@ public class OverworldPartsTests : TestBase
         var pad = Make<BoxCollider2D>("pad");
         pad.tag = "GameController";
         var other = Make<BoxCollider2D>("other");
-        pad.transform.position = other.transform.position = new Vector3(5, 0, 0);
+        var away = new Vector3(-5, 0, 0);
+        pad.transform.position = other.transform.position = away;
         Host.Frame();
 
         other.transform.position = Vector3.zero;
         Host.Frame();
         Assert.Equal(Color.white, zone.sprite.color);
-        other.transform.position = new Vector3(5, 0, 0);
         pad.transform.position = Vector3.zero;
         Host.Frame();
+        other.transform.position = away;
+        Host.Frame();
         Assert.Equal((Color)new Color32(155, 155, 155, 255), zone.sprite.color);
-        pad.transform.position = new Vector3(5, 0, 0);
+        pad.transform.position = away;
         Host.Frame();
         Assert.Equal(Color.white, zone.sprite.color);
+
+        // A claw paw in the slime's attack: its second sprite while on the heart.
+        var s = GameScene.Build();
+        s.player.transform.position = s.band.transform.position;
+        Host.Frame();
+        s.battle.EnemyTurn();
+        var go = new GameObject("paw", typeof(RectTransform), typeof(Image));
+        go.transform.SetParent(s.attackGroup.transform, false);
+        var look = go.GetComponent<Image>();
+        look.sprite = new Sprite { name = "paw1" };
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
+        var paw = go.AddComponent<AimFollow_heart>();
+        (paw.playerHeart, paw.paw2) = (s.heart.transform, new Sprite { name = "paw2" });
+        go.transform.position = s.heart.transform.position + new Vector3(0, 100);
+        other.transform.position = s.heart.transform.position;
+        Host.Frame();
+        go.transform.position = s.heart.transform.position;
+        Host.Frame();
+        other.transform.position = away;
+        Host.Frame();
+        Assert.Equal(("paw2", 13), (look.sprite.name, s.hero.heroSperhealth));
+        go.transform.position += new Vector3(0, 100);
+        Host.Frame();
+        Assert.Equal("paw1", look.sprite.name);
+        NoErrors();
     }
 
     [Fact]
