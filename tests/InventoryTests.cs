@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J7 inventory, J8 damage and death, J9 storage chest, J10 shop.
+// J7 inventory (examine items: issue 19), J8 damage and death, J9 storage chest, J10 shop.
 public class InventoryTests : TestBase
 {
     static T Asset<T>(string key, Item.ItemType type) where T : Item
@@ -70,6 +70,31 @@ public class InventoryTests : TestBase
         Assert.True(inv.ui_Window.transform.Find("InventoryFull").gameObject.activeSelf);
         Host.Press("Inventory");
         Assert.False(inv.isOpen || inv.ui_Window.activeSelf || s.interaction.PIsBusy);
+        InteractionTests.NoErrors();
+    }
+
+    [Fact]
+    public void ExamineItem_UsedShowsItsPictureAndText_UsedAgainCloses_AndStays()
+    {
+        var s = InteractionTests.Scene();
+        var items = new[] { "BATTLETEXT_CLAWS", "BATTLETEXT_JAWS" }.Select(key =>
+        {
+            var item = Asset<Examine_Item>("Note", Item.ItemType.Examine);
+            item.obj = ScriptableObject.CreateInstance<Examine>();
+            (item.obj.ExamineSprite, item.obj.DescText) = (new Sprite { name = key }, key);
+            return item;
+        }).ToArray();
+        s.inventory.pickeditems.AddRange(items);
+        Host.Press("Inventory");
+
+        Click(s.inventory.pickeditems_images[1]);
+        Assert.True(s.examineWindow.activeSelf);
+        Assert.Equal((items[1].obj.ExamineSprite, "Jaws"), (s.interaction.examineImage.sprite, s.interaction.examineText.text));
+        Click(s.inventory.pickeditems_images[1]);
+        Assert.False(s.examineWindow.activeSelf);
+        Click(s.inventory.pickeditems_images[0]);
+        Assert.Equal((items[0].obj.ExamineSprite, "Claws"), (s.interaction.examineImage.sprite, s.interaction.examineText.text));
+        Assert.Equal(items, s.inventory.pickeditems);
         InteractionTests.NoErrors();
     }
 
