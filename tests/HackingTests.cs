@@ -40,7 +40,6 @@ public class HackingTests : TestBase
         if (size > 0) { var b = c.gameObject.AddComponent<BoxCollider2D>(); (b.size, b.isTrigger) = (new Vector2(size, size), trigger); }
         return c;
     }
-    static void Set(object o, string field, object v) => o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v);
     static Vector2 At(Component c) => ((RectTransform)c.transform).anchoredPosition;
     static Vector2 V(float x, float y) => new(x, y);
     void Open() { hc.OpenHacks(); Host.Frame(); }

@@ -34,9 +34,6 @@ public class InteractionTests : TestBase
     internal static int Plays(GameScene s, AudioClip clip) =>
         s.audio.transform.Cast<Transform>().Count(t => t.GetComponent<AudioSource>().clip == clip);
 
-    // Scripts' exceptions are logged and the frame goes on; none may have been.
-    internal static void NoErrors() => Assert.DoesNotContain(Host.Log, l => l.Contains("Exception:"));
-
     // An object in the world on the interactable layer, with T on it.
     internal static T Thing<T>(string name, Vector3 at) where T : Component
     {
@@ -59,27 +56,32 @@ public class InteractionTests : TestBase
     }
 
     [Fact]
-    public void Interact_NpcTalks_PickUpAndLootBoxGiveTheirItemOnce()
+    public void Interact_PickUpGoesIntoTheInventoryWithTheNewItemLineAndHides()
+    {
+        var s = Scene();
+        InteractWith(s, s.pickup);
+        Assert.Equal(new Item[] { s.soda }, s.inventory.pickeditems);
+        Assert.True(s.newItemLine.gameObject.activeSelf);
+        Assert.Equal("You got: Soda", s.newItemLine.input);
+        Assert.False(s.pickup.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    // A busy player's interact is ignored; a loot box gives its item once, its new-item line's end closing
+    // it again; with a full inventory it says so and gives nothing.
+    [Fact]
+    public void Interact_IgnoredWhileBusy_LootBoxGivesOnce_FullInventoryIsRefused()
     {
         var s = Scene();
         var ic = s.interaction;
         var items = s.inventory.pickeditems;
         InteractWith(s, s.npc);
-        Assert.True(s.npcLine1.gameObject.activeSelf);
         Assert.True(s.dialogueWindow.activeSelf && ic.PIsBusy);
-        InteractWith(s, s.pickup); // busy: nothing happens
+        InteractWith(s, s.pickup);
         Assert.True(s.pickup.gameObject.activeSelf);
         Assert.Empty(items);
         EndDialogue(s);
 
-        InteractWith(s, s.pickup);
-        Assert.Equal(new Item[] { s.soda }, items);
-        Assert.True(s.newItemLine.gameObject.activeSelf);
-        Assert.Equal("You got: Soda", s.newItemLine.input);
-        Assert.False(s.pickup.gameObject.activeSelf);
-        EndDialogue(s);
-
-        // The box's text, then the new-item line, whose end closes the box again.
         s.universalBeforeItemLine.NextDiologue = s.newItemLine.gameObject;
         s.newItemLine.EndLineEvent.AddListener(s.inventory.NewItemEvent);
         var box = Box(s, 0);
@@ -88,11 +90,11 @@ public class InteractionTests : TestBase
         InteractWith(s, box);
         Assert.Equal("A box. Something rattles inside.", s.universalBeforeItemLine.input);
         Assert.Equal("opened", sprite.sprite.name);
-        Assert.Equal(2, items.Count);
+        Assert.Single(items);
         EndDialogue(s);
         Assert.Equal("closed", sprite.sprite.name);
         InteractWith(s, box);
-        Assert.Equal(2, items.Count);
+        Assert.Single(items);
         Assert.False(ic.PIsBusy);
 
         var full = Box(s, -2);

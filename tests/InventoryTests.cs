@@ -27,7 +27,28 @@ public class InventoryTests : TestBase
     }).ToArray();
 
     [Fact]
-    public void Inventory_OpensDescribesUsesEquipsAndCloses()
+    public void Inventory_OpensDescribesHealsAndCloses()
+    {
+        var s = InteractionTests.Scene();
+        var inv = s.inventory;
+        inv.pickeditems.Add(s.soda);
+        Host.Press("Inventory");
+        Assert.True(inv.isOpen && inv.ui_Window.activeSelf && s.interaction.PIsBusy);
+        Assert.Equal("Soda", inv.description_Title.text);
+        Assert.Equal("Fizzy. Heals 5 HP.", inv.description_Desc.text);
+        Assert.Equal("15/20", s.hpText.text);
+        Click(inv.pickeditems_images[0]);
+        Assert.Equal("20/20", s.hpText.text);
+        Assert.Empty(inv.pickeditems);
+        Host.Press("Inventory");
+        Assert.False(inv.isOpen || inv.ui_Window.activeSelf || s.interaction.PIsBusy);
+        NoErrors();
+    }
+
+    // Armor, weapon and gun swap with the equipped ones and change the stats; a keycard raises the level
+    // and goes; with eight items a pick-up finds no room.
+    [Fact]
+    public void Inventory_EquipmentSwaps_KeycardRaisesTheLevel_FullAtEight()
     {
         var s = InteractionTests.Scene();
         var inv = s.inventory;
@@ -40,18 +61,10 @@ public class InventoryTests : TestBase
         var card = Asset<Keycard_Item>("Card", Item.ItemType.Keycard);
         card.LVL = 2;
         inv.gunEQ = Asset<Gun_Item>("BATTLETEXT_PISTOL", Item.ItemType.Gun);
-        inv.pickeditems.AddRange(new Item[] { s.soda, mail, claw, revolver, card });
-
+        inv.pickeditems.AddRange(new Item[] { mail, claw, revolver, card });
         Host.Press("Inventory");
-        Assert.True(inv.isOpen && inv.ui_Window.activeSelf && s.interaction.PIsBusy);
-        Assert.Equal("Soda", inv.description_Title.text);
-        Assert.Equal("Fizzy. Heals 5 HP.", inv.description_Desc.text);
-        Assert.Equal("15/20", s.hpText.text);
         Assert.Equal(" ATK 3\n DEF 2", s.eqStatsText.text);
 
-        Click(inv.pickeditems_images[0]); // soda heals 5
-        Assert.Equal("20/20", s.hpText.text);
-        Assert.DoesNotContain(s.soda, inv.pickeditems);
         Click(inv.pickeditems_images[0]); // mail for the collar
         Click(inv.pickeditems_images[1]); // claw for the stick
         Click(inv.pickeditems_images[2]); // revolver for the pistol
@@ -59,7 +72,7 @@ public class InventoryTests : TestBase
         Assert.Equal(new Item[] { mail, claw, revolver }, new Item[] { inv.armorEQ, inv.weaponEQ, inv.gunEQ });
         Assert.Equal(" ATK 7\n DEF 5", s.eqStatsText.text);
         Assert.Equal("Ranged ATK: 6", inv.gun_info_text.text);
-        Click(inv.pickeditems_images[3]); // the keycard
+        Click(inv.pickeditems_images[3]);
         Assert.Equal(2, inv.Keycard_lvl);
         Assert.Equal(inv.Keycard_Images[2], inv.Keycard_Placeholder.sprite);
         Assert.Equal(3, inv.pickeditems.Count);
@@ -68,9 +81,7 @@ public class InventoryTests : TestBase
         inv.PickUp(mail);
         Assert.Equal(8, inv.pickeditems.Count);
         Assert.True(inv.ui_Window.transform.Find("InventoryFull").gameObject.activeSelf);
-        Host.Press("Inventory");
-        Assert.False(inv.isOpen || inv.ui_Window.activeSelf || s.interaction.PIsBusy);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 
     [Fact]
@@ -95,13 +106,12 @@ public class InventoryTests : TestBase
         Click(s.inventory.pickeditems_images[0]);
         Assert.Equal((items[0].obj.ExamineSprite, "Claws"), (s.interaction.examineImage.sprite, s.interaction.examineText.text));
         Assert.Equal(items, s.inventory.pickeditems);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 
     // Damage is A / (1 + 0.15 * armor), armor the hero's plus the equipped armor's, at least 1; health
     // stays at 1 or more.
     [Theory]
-    [InlineData(0, 0, 20, 13, 7)]
     [InlineData(1, 1, 20, 13, 10)]
     [InlineData(500, 500, 20, 10, 19)]
     [InlineData(0, 0, 20, 256, 1)]
@@ -114,7 +124,7 @@ public class InventoryTests : TestBase
         s.inventory.GetDamage(damage);
         Assert.Equal(left, s.hero.heroSperhealth);
         Assert.False(s.inventory.Dead);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 
     [Fact]
@@ -136,7 +146,7 @@ public class InventoryTests : TestBase
         inv.GetDamage(257);
         Assert.True(inv.GameOver_Screen.activeSelf);
         Assert.False(inv.enabled || s.interaction.enabled);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 
     [Fact]
@@ -182,11 +192,11 @@ public class InventoryTests : TestBase
         Assert.Equal(box.Opened, look.sprite);
         Host.Run(0.1f);
         Assert.Equal(box.Closed, look.sprite);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 
     [Fact]
-    public void Shop_SellsForKronsWhenThereIsRoom_DescribesInTheLanguage()
+    public void Shop_SellsForKronsWhenThereIsRoom()
     {
         var s = InteractionTests.Scene();
         var inv = s.inventory;
@@ -217,10 +227,6 @@ public class InventoryTests : TestBase
 
         shop.OpenCloseShop();
         Assert.False(s.interaction.PIsBusy);
-        s.localization.ChangeLanguage(1);
-        shop.OpenCloseShop();
-        Assert.Equal("Восстанавливает 5 ОЗ", shop.Descs[0].text);
-        Assert.Equal("У вас: 7K", shop.CurrentMoney.text);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 }

@@ -40,6 +40,6 @@ public class LocalizationTests : TestBase
         var again = Label("BATTLETEXT_CLAWS");
         Host.Frame();
         Assert.Equal("Когти", again.text);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 }

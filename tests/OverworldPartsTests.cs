@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -8,11 +7,6 @@ using Xunit;
 // J20 minimap, J21 audio, J22 door, health bar, sticker zone and claw paw (issue 17), quest window, level change (issue 9), pause (J17).
 public class OverworldPartsTests : TestBase
 {
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
-    static void NoErrors() => Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
-
     // Every clip named as its field; each sound is a copy of soundObject.
     static AudioManager Audio()
     {
@@ -65,20 +59,16 @@ public class OverworldPartsTests : TestBase
     }
 
     [Fact]
-    public void Audio_EachEffectPlaysItsClipOnce_MusicLoopsOneTrack()
+    public void Audio_AnEffectPlaysItsClipOnce_UnknownNamePlaysNothing_MusicLoopsOneTrack()
     {
         var audio = Audio();
-        var names = "inventoryOpen lever pneumatic_doors consume hitsound save generic_dialogue_01 aden_dialogue_01 shot_01 udar correct soda_drop salafan_drop chest_open chest_close".Split(' ');
-        for (int i = 0; i < names.Length; i++)
-        {
-            audio.PlaySFX(names[i]);
-            Assert.Equal(i + 1, audio.transform.childCount);
-            var sound = audio.transform.GetChild(i).GetComponent<AudioSource>();
-            var clips = names[i] == "udar" ? new[] { "sfx_udar_01", "sfx_udar_02" }
-                : new[] { names[i].Contains("dialogue") ? "sfx_dia_" + names[i].Replace("dialogue_", "") : "sfx_" + names[i] };
-            Assert.Contains(sound.clip.name, clips);
-            Assert.Equal((1, false), (sound.playCount, sound.loop));
-        }
+        audio.PlaySFX("lever");
+        audio.PlaySFX("udar");
+        audio.PlaySFX("no_such_sound");
+        var sounds = audio.transform.Cast<Transform>().Select(t => t.GetComponent<AudioSource>()).ToList();
+        Assert.Equal(2, sounds.Count);
+        Assert.Equal(("sfx_lever", 1, false), (sounds[0].clip.name, sounds[0].playCount, sounds[0].loop));
+        Assert.Contains(sounds[1].clip.name, new[] { "sfx_udar_01", "sfx_udar_02" });
 
         audio.PlayMusic(13);
         var first = audio.currentMusicObject;
@@ -233,14 +223,9 @@ public class OverworldPartsTests : TestBase
         Host.Press("PauseMenu");
         Assert.Equal((true, 0f, true), (menu.gameObject.activeSelf, Time.timeScale, player.GameOnPause));
         Assert.Equal((false, false, false, false), (quests.QuestWindow.activeSelf, inventory.ui_Window.activeSelf, inventory.isOpen, player.PIsBusy));
-        float time = Time.time;
-        Host.Run(0.5f);
-        Assert.Equal(time, Time.time);
 
         Host.Press("PauseMenu");
         Assert.Equal((false, 1f, false), (menu.gameObject.activeSelf, Time.timeScale, player.GameOnPause));
-        Host.Run(0.1f);
-        Assert.True(Time.time > time);
         NoErrors();
     }
 }

@@ -82,6 +82,6 @@ public class SkillTreeTests : TestBase
         hide.OnGameLoad();
         Assert.Equal((true, 4, 100), (hide.Unlocked, hero.heroSarmor, inventory.krons));
         Assert.Equal(Color.white, hide.GetComponent<Image>().color);
-        Assert.DoesNotContain(Host.Log, line => line.Contains("Exception:"));
+        NoErrors();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,6 +21,13 @@ public abstract class TestBase : IDisposable
         go.transform.SetParent(parent, false);
         return go.AddComponent<T>();
     }
+
+    // Scripts' exceptions are logged and the frame goes on; none may have been.
+    protected static void NoErrors() => Assert.DoesNotContain(Host.Log, l => l.Contains("Exception:"));
+
+    // A private serialized field as the scene's inspector sets it.
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     // A button whose click runs the action, as the scene's inspector wires it.
     protected static Button ButtonTo(UnityEngine.Events.UnityAction action)

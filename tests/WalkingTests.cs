@@ -39,6 +39,6 @@ public class WalkingTests : TestBase
         s.interaction.PIsBusy = true;
         Host.Run(0.5f);
         Near(0.8f, 1.5f, p);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 }
