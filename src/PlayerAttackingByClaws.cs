@@ -132,10 +132,9 @@ public class PlayerAttackingByClaws : MonoBehaviour
 
         EnemyStats Enemy = BattleSystem.instance.enemiesUnits[AttackedID];
         float PosibbleArmor = Enemy.enemySarmor - BattleSystem.instance.SashleyUnits[0].heroSclawpiercing;
-        // Reduction is a/(1+a) with a = 0.11 × (armor − 2 × piercing), since piercing is
-        // subtracted twice. The result is clamped to 0..2×damage; for example a = 1.1 on 34 damage
-        // gives about 16.
-        int NewDamageCalc = System.Convert.ToInt32(Mathf.Clamp(DamageCalc - DamageCalc * ((PosibbleArmor - hero.heroSclawpiercing) * (11 / 100f) / (1 + (PosibbleArmor - hero.heroSclawpiercing) * (11 / 100f))), 0, DamageCalc * 2));
+        // Reduction is a/(1+a) with a = 0.11 × (armor − piercing). The result is clamped to
+        // 0..2×damage; for example armor 10 and piercing 1 give a = 0.99, and 34 damage gives 17.
+        int NewDamageCalc = System.Convert.ToInt32(Mathf.Clamp(DamageCalc - DamageCalc * (PosibbleArmor * (11 / 100f) / (1 + PosibbleArmor * (11 / 100f))), 0, DamageCalc * 2));
         Enemy.enemyShealth -= NewDamageCalc;
         BattleSystem.instance.GetDamageAnimation(AttackedID);
         // The enemy turn starts 2.5 s after the hit, leaving time for the damage animation.

@@ -146,14 +146,14 @@ public partial class BattleTests
     }
 
     // Damage: claws 10 × the key modifier (1.15 a hit, −0.15 a miss, which ends the pressing), truncated, less
-    // a/(1+a) of it with a = 0.11 × (armor − 2 × piercing), kept within 0 and double.
+    // a/(1+a) of it with a = 0.11 × (armor − piercing), kept within 0 and double.
     [Theory]
     [InlineData("rrr", 0, 0f, 34)]
     [InlineData("rw", 0, 0f, 10)]
     [InlineData("w", 0, 0f, 0)]
     [InlineData("rrr", 10, 0f, 16)]
-    [InlineData("rrr", 10, 1f, 18)]
-    [InlineData("rrr", 0, 1f, 44)]
+    [InlineData("rrr", 10, 1f, 17)]
+    [InlineData("rrr", 0, 1f, 38)]
     public void Claws_EyesFlash_KeysSetTheModifier_TimeOutDealsTheDamage_EnemyTurnFollows(string keys, int armor, float piercing, int damage)
     {
         var s = GameScene.Build();
