@@ -35,6 +35,15 @@ public partial class BattleTests : TestBase
         return e;
     }
 
+    // A second enemy in the slime's band (Enemy1 in the menu), with three ACTs and a support attack.
+    static Slime_ES Second(GameScene s)
+    {
+        var e = Enemy<Slime_ES>(s, 3);
+        e.SupportAttacks.Add(s.attackGroup.gameObject);
+        s.band.bandOfEnemies.Add(e);
+        return e;
+    }
+
     static void Click(string name) =>
         UnityEngine.Object.FindObjectsOfType<Button>().Single(b => b.name == name).onClick.Invoke();
 
@@ -126,6 +135,42 @@ public partial class BattleTests : TestBase
         Assert.Equal(new[] { "Claws", offered }, s.battle.Player_types_attacking_texts.Skip(1).Take(2).Select(t => t.text));
         Assert.True(s.battle.Player_types_attacking[2].activeSelf);
         Assert.False(s.battle.Player_types_attacking[3].activeSelf);
+    }
+
+    // In a band of two, the menu's second attack type on the second enemy: only it loses `damage`, with its
+    // damaged animation, and the enemy turn follows 2.5 s later.
+    static void HitSecond(GameScene s, int damage)
+    {
+        var e = Second(s);
+        Battle(s);
+        Click("FIGHT"); Click("Enemy1"); Click("AttackType2");
+        Assert.Equal((10 - damage, 20), (e.enemyShealth, s.slime.enemyShealth));
+        Assert.Contains("damaged", s.battle.EnemyAnimators[1].triggers);
+        Host.Run(2.5f);
+        Assert.True(s.attackGroup.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void Jaws_BitesTheChosenEnemyByTheJawsAttack_EnemyTurnFollows()
+    {
+        var s = GameScene.Build();
+        s.hero.heroSjawsattack = 3;
+        HitSecond(s, 3);
+        Assert.Equal(1, InteractionTests.Plays(s, s.audio.sfx_udar_01) + InteractionTests.Plays(s, s.audio.sfx_udar_02));
+    }
+
+    [Fact]
+    public void Pistol_ShootsTheChosenEnemyWithOneBullet_EnemyTurnFollows()
+    {
+        var s = GameScene.Build();
+        var gun = s.inventory.gunEQ = ScriptableObject.CreateInstance<Gun_Item>();
+        gun.item_name = "Pistol";
+        gun.damage = 4;
+        (s.inventory.pistol_ammo, s.inventory.revolver_ammo) = (2, 6);
+        HitSecond(s, 4);
+        Assert.Equal("Pistol", s.battle.player_gun_name_attacking.text);
+        Assert.Equal((1, 6), (s.inventory.pistol_ammo, s.inventory.revolver_ammo));
+        Assert.Equal(1, InteractionTests.Plays(s, s.audio.sfx_shot_01));
     }
 
     [Fact]
