@@ -405,10 +405,11 @@ public class BattleSystem : MonoBehaviour
                     Player_types_attacking[1].SetActive(false);
                     Player_types_attacking[2].SetActive(false);
                     Player_types_attacking[3].SetActive(false);
+                    Player_types_attacking_buttons[1].onClick.RemoveAllListeners();
+                    Player_types_attacking_buttons[2].onClick.RemoveAllListeners();
+                    Player_types_attacking_buttons[3].onClick.RemoveAllListeners();
                     if (SashleyUnits[0].heroSclawattack != 0)
                     {
-                        // AddListener is called every time this menu opens, so listeners pile up
-                        // on the same button across turns.
                         Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
                         {
                             Player_claws_attacking_window.SetActive(true);
@@ -427,8 +428,7 @@ public class BattleSystem : MonoBehaviour
                     }
                     if (InventoryController.instance.gunEQ != null)
                     {
-                        // A non-pistol gun, or a pistol with no pistol ammo, falls through to the
-                        // revolver ammo check.
+                        // A gun is offered only with ammo of its own type.
                         if (InventoryController.instance.gunEQ.gunType == Gun_Item.GunType.Pistol && InventoryController.instance.pistol_ammo > 0)
                         {
                             Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
@@ -438,7 +438,7 @@ public class BattleSystem : MonoBehaviour
                             Player_types_attacking_texts[ayyy].text = Localization_Manager.GetTranslate("BATTLETEXT_PISTOL");
                             Player_types_attacking[ayyy].SetActive(true);
                         }
-                        else if (InventoryController.instance.revolver_ammo > 0)
+                        else if (InventoryController.instance.gunEQ.gunType == Gun_Item.GunType.Revolver && InventoryController.instance.revolver_ammo > 0)
                         {
                             Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
                             {
@@ -455,6 +455,10 @@ public class BattleSystem : MonoBehaviour
                     LocalClose();
                     ACT_window.SetActive(true);
                     SelectedEnemyID = A;
+                    for (int i = 0; i < 6; i++)
+                    {
+                        ACTtexts[i].gameObject.SetActive(false);
+                    }
                     // Assumes an enemy has at most six ACT lines, each matched by an entry in
                     // ACT_active.
                     for (int i = 0; i < enemiesUnits[A].ACT_lines.Count; i++)

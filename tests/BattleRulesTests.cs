@@ -172,6 +172,37 @@ public partial class BattleTests
         Assert.False(s.claws.gameObject.activeInHierarchy);
     }
 
+    // The attack menu and the ACT list, reopened over turns and battles, show only what is there now.
+    [Fact]
+    public void AttackMenuAndActList_ShowOnlyTheEntriesOfTheHeroAndTheChosenEnemy()
+    {
+        var s = GameScene.Build();
+        var e = Second(s);
+        s.inventory.gunEQ = ScriptableObject.CreateInstance<Gun_Item>(); // a pistol
+        s.inventory.revolver_ammo = 6;
+        Battle(s);
+        Click("FIGHT"); Click("Enemy0");
+        Assert.False(s.battle.Player_types_attacking[2].activeSelf); // no pistol bullets: no gun entry
+
+        Host.Press("Cancel"); Click("ACT"); Click("Enemy1");
+        Host.Press("Cancel"); Click("ACT"); Click("Enemy0");
+        Assert.Equal(new[] { true, true, false, false, false, false }, s.battle.ACTtexts.Select(t => t.gameObject.activeSelf));
+
+        s.inventory.pistol_ammo = 1;
+        Host.Press("Cancel"); Click("FIGHT"); Click("Enemy0"); // slot 2 opens the gun
+        s.slime.enemyShealth = e.enemyShealth = 0;
+        s.battle.EnemyTurn(); Host.Run(5); Host.Press("Accept"); // won and left
+
+        s.hero.heroSjawsattack = 3; // learned between the battles: slot 2 now opens the jaws
+        s.slime.enemyShealth = e.enemyShealth = 10;
+        s.slime.isAlive = e.isAlive = true;
+        s.band.gameObject.SetActive(true);
+        Battle(s);
+        Click("FIGHT"); Click("Enemy0"); Click("AttackType2");
+        Assert.True(s.battle.Player_jaws_attacking_window.activeSelf);
+        Assert.False(s.battle.Player_gun_attacking_window.activeSelf);
+    }
+
     [Fact]
     public void BattleInventory_ListsItems_ShowsDescription_UsesHealingItem()
     {
