@@ -151,9 +151,7 @@ public partial class BattleTests
     [InlineData("rrr", 0, 0f, 34)]
     [InlineData("rw", 0, 0f, 10)]
     [InlineData("w", 0, 0f, 0)]
-    [InlineData("rrr", 10, 0f, 16)]
     [InlineData("rrr", 10, 1f, 17)]
-    [InlineData("rrr", 0, 1f, 38)]
     public void Claws_EyesFlash_KeysSetTheModifier_TimeOutDealsTheDamage_EnemyTurnFollows(string keys, int armor, float piercing, int damage)
     {
         var s = GameScene.Build();

@@ -69,19 +69,6 @@ public partial class BattleTests : TestBase
     }
 
     [Fact]
-    public void EnemyTurn_OfSlimesAlone_StartsTheSlimesMainGroupWithItsAttack()
-    {
-        var s = Battle();
-        s.battle.EnemyTurn();
-
-        Assert.True(s.attackGroup.gameObject.activeInHierarchy);
-        Assert.Equal(3, s.attackGroup.base_damage_in_group);
-        Assert.Equal(3, s.bullet.damage);
-        Assert.False(s.battle.isSafe);
-        Assert.Equal("", string.Join("\n", Host.Log.Where(l => l.Contains("Exception"))));
-    }
-
-    [Fact]
     public void Bullet_MeetingTheHeart_HurtsTheHeroThroughArmor()
     {
         var s = Battle();

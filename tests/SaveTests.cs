@@ -76,7 +76,7 @@ public class SaveTests : TestBase
         Assert.Equal(2, loaded);
         Assert.NotSame(old, s);
         AssertSaved(s);
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 
     [Fact]
@@ -101,6 +101,6 @@ public class SaveTests : TestBase
         Assert.Equal("save_file_1", Shown(slot, "sfn"));
         Assert.Equal("0, 15/20", Shown(slot, "info"));
         Assert.Matches(@"^\d\d\.\d\d\.\d{4} \d\d:\d\d$", Shown(slot, "time"));
-        InteractionTests.NoErrors();
+        NoErrors();
     }
 }

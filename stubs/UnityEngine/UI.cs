@@ -29,7 +29,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1;
         // What the scripts set, kept so the host can read it.
         public readonly Dictionary<string, object> parameters = new();
         public readonly List<string> triggers = new();
@@ -39,8 +38,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
-        public void Play(string stateName) => state = stateName;
         public void Play(string stateName, int layer, float normalizedTime = 0) => state = stateName;
     }
 }
