@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -17,6 +18,11 @@ public class SaveManager : MonoBehaviour
     /// Every item asset of the game. Saved items are found here again by their asset name.
     /// </summary>
     public List<Item> all_items;
+
+    // The HeroStats fields that SkillTreeManager.SkillEffect raises, besides max health (saved as maxhp).
+    // Saved as they stand, each under its field name.
+    private static readonly string[] skillStats = { "heroSattack", "heroSarmor", "heroSinv", "heroSvampirism", "heroScritmod",
+        "heroSweaponattackmod", "heroSclawattack", "heroSclawpiercing", "heroSjawsattack", "heroSdThreshold" };
 
     // Static so that it outlives the scene load; -1 means no slot is waiting.
     private static int slotToLoad = -1;
@@ -55,6 +61,8 @@ public class SaveManager : MonoBehaviour
         lines.Add("z=" + position.z.ToString(CultureInfo.InvariantCulture));
         lines.Add("hp=" + hero.heroSperhealth);
         lines.Add("maxhp=" + hero.heroSmaxhealth);
+        foreach (string stat in skillStats)
+            lines.Add(stat + "=" + Convert.ToString(typeof(HeroStats).GetField(stat).GetValue(hero), CultureInfo.InvariantCulture));
         lines.Add("krons=" + inventory.krons);
         lines.Add("pistol_ammo=" + inventory.pistol_ammo);
         lines.Add("revolver_ammo=" + inventory.revolver_ammo);
@@ -106,10 +114,17 @@ public class SaveManager : MonoBehaviour
             float.Parse(ReadValue(lines, "y"), CultureInfo.InvariantCulture),
             float.Parse(ReadValue(lines, "z"), CultureInfo.InvariantCulture));
 
-        // Skills go before health, since those applied on every load may raise max health.
+        // Skills go before the stats: the saved stats already hold every skill's raise, so setting
+        // them afterwards keeps a skill applied on every load from counting twice.
         foreach (string index in ReadValues(lines, "skill"))
             SkillTreeManager.instance.skills[int.Parse(index, CultureInfo.InvariantCulture)].OnGameLoad();
         hero.heroSperhealth = int.Parse(ReadValue(lines, "hp"), CultureInfo.InvariantCulture);
+        hero.heroSmaxhealth = int.Parse(ReadValue(lines, "maxhp"), CultureInfo.InvariantCulture);
+        foreach (string stat in skillStats)
+        {
+            FieldInfo field = typeof(HeroStats).GetField(stat);
+            field.SetValue(hero, Convert.ChangeType(ReadValue(lines, stat), field.FieldType, CultureInfo.InvariantCulture));
+        }
 
         // Adding the difference sets the saved sum and updates the krons text.
         inventory.AddMoney(int.Parse(ReadValue(lines, "krons"), CultureInfo.InvariantCulture) - inventory.krons);
