@@ -156,11 +156,13 @@ public class Main_menu_manager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Hides the save list whenever this menu turns off.
+    /// Hides and empties the save list whenever this menu turns off, so the next visit lists it anew.
     /// </summary>
     void OnDisable()
     {
         SavesList.SetActive(false);
+        if (scroll_list_saves != null)
+            ClearSaves();
     }
 
     /// <summary>
@@ -297,6 +299,9 @@ public class Main_menu_manager : MonoBehaviour
 
             newbuttontransform.GetComponent<Button>().onClick.AddListener(
                 delegate { ClearSaves(); });
+
+            newbuttontransform.GetComponent<Button>().onClick.AddListener(
+                delegate { Pause_Menu.instance.ResumeGame(); });
 
             return;
         }
