@@ -8,12 +8,22 @@ using Xunit;
 // Issue 7 / J18: save slots through Main_menu_manager and SaveManager.
 public class SaveTests : TestBase
 {
-    // What the scene adds for saving: the save manager with every item asset, the skill tree, the quest
-    // window, and the pause menu with its save list, opened by the interaction controller's save button.
+    // What the scene adds for saving: the save manager with every item asset (and a gun), the skill tree with two
+    // skills (the second raises max health by 5 again on every load), the quest window, and the pause menu with
+    // its save list, opened by the interaction controller's save button.
     internal static Main_menu_manager SaveMenu(GameScene s)
     {
-        Make<SkillTreeManager>("SkillTree");
-        Make<SaveManager>("SaveManager").all_items.AddRange(new Item[] { s.soda, s.armor, s.weapon });
+        var tree = Make<SkillTreeManager>("SkillTree");
+        for (int i = 0; i < 2; i++)
+        {
+            var skill = Make<SkillSC>("Skill" + i, tree.transform);
+            skill.gameObject.AddComponent<Image>();
+            (skill.UnlockEveryLoad, skill.skillType, skill.skillEffect) = (i == 1, new[] { SkillTreeManager.SkillType.MaxHealth }, new[] { 5f });
+            tree.skills.Add(skill);
+        }
+        var gun = ScriptableObject.CreateInstance<Gun_Item>();
+        gun.name = "Pistol";
+        Make<SaveManager>("SaveManager").all_items.AddRange(new Item[] { s.soda, s.armor, s.weapon, gun });
         Make<QuestManager>("Quests").QuestWindow = new GameObject("QuestWindow");
         var menu = Make<Main_menu_manager>("PauseMenu", null, false);
         menu.SavesList = new GameObject("SavesList");
@@ -37,70 +47,92 @@ public class SaveTests : TestBase
 
     static string Shown(Transform slot, string part) => slot.Find(part).GetComponent<Text>().text;
 
-    static void AssertSaved(GameScene s)
+    static string[] Names(Transform list) => list.Cast<Transform>().Select(t => t.gameObject.name).ToArray();
+
+    // Everything a slot holds: the hero's numbers, skills, position, krons, equipment and items.
+    static string State(GameScene s) => string.Join(" ", typeof(HeroStats).GetFields().Select(f => f.GetValue(s.hero))
+        .Concat(SkillTreeManager.instance.skills.Select(k => (object)k.Unlocked))
+        .Concat(new object[] { s.player.transform.position, s.kronsText.text, s.inventory.armorEQ, s.inventory.weaponEQ, s.inventory.gunEQ })
+        .Concat(s.inventory.pickeditems));
+
+    // Playing on: moved, hurt, each stat that a skill raises raised, skill n unlocked, krons and a soda got,
+    // and with skill 0 the gun equipped.
+    static void Play(GameScene s, int n)
     {
-        Assert.Equal(new Vector3(1, 2), s.player.transform.position);
-        Assert.Equal(7, s.hero.heroSperhealth);
-        Assert.Equal(40, s.inventory.krons);
-        Assert.Equal("40K", s.kronsText.text);
-        Assert.Equal(new[] { "Soda", "Stick" }, s.inventory.pickeditems.Select(i => i.name));
+        s.player.transform.position += new Vector3(1, 2);
+        s.hero.heroSperhealth -= 3;
+        foreach (SkillTreeManager.SkillType type in System.Enum.GetValues(typeof(SkillTreeManager.SkillType)))
+            SkillTreeManager.instance.SkillEffect(type, 1.5f);
+        SkillTreeManager.instance.skills[n].Unlocked = true;
+        s.inventory.AddMoney(40);
+        s.inventory.pickeditems.Add(s.soda);
+        if (n == 0) s.inventory.gunEQ = (Gun_Item)SaveManager.instance.all_items[3];
     }
 
     [Fact]
-    public void SaveGame_LoadGameAndAdvancedLoadGame_BringTheStateBack()
+    public void SaveGame_LoadGame_BringTheStateBack_SkillsStatsCountedOnce()
     {
-        GameScene s = null;
-        Main_menu_manager menu = null;
-        int loaded = -1;
-        Host.SceneLoaded = i => { loaded = i; s = GameScene.Build(); menu = SaveMenu(s); };
-        SceneManager.LoadScene(2);
-        Host.Run(0.04f);
-        var inv = s.inventory;
-        s.player.transform.position = new Vector3(1, 2);
-        s.hero.heroSperhealth = 7;
-        inv.AddMoney(40);
-        inv.pickeditems.AddRange(new Item[] { s.soda, s.weapon });
+        var s = GameScene.Build();
+        var menu = SaveMenu(s);
+        Host.Frame();
+        Play(s, 1);
         menu.SaveGame(0);
+        var saved = State(s);
 
-        s.player.transform.position = Vector3.zero;
-        s.hero.heroSperhealth = 20;
-        inv.AddMoney(-15);
-        inv.pickeditems.RemoveAt(0);
+        Play(s, 1);
         menu.LoadGame(0);
-        AssertSaved(s);
-
-        var old = s;
-        loaded = -1;
-        menu.AdvancedLoadGame(0);
-        Host.Run(0.1f);
-        Assert.Equal(2, loaded);
-        Assert.NotSame(old, s);
-        AssertSaved(s);
+        Assert.Equal(saved, State(s));
         InteractionTests.NoErrors();
     }
 
     [Fact]
-    public void SaveList_NewSaveButtonWritesSlot0_ThenTheSlotIsListed()
+    public void SaveList_AtASavePoint_SavesTheNextSlotAndResumes_ANewStartLoadsEachSlot()
     {
-        var s = InteractionTests.Scene();
-        var menu = SaveMenu(s);
+        GameScene s = null;
+        Main_menu_manager menu = null;
+        SavePoint point = null;
+        void NewStart()
+        {
+            Host.SceneLoaded = i => { s = GameScene.Build(); menu = SaveMenu(s); point = InteractionTests.Thing<SavePoint>("SavePoint", new Vector3(-2, -2)); };
+            SceneManager.LoadScene(2);
+            Host.Run(0.04f);
+        }
+        NewStart();
         var list = menu.scroll_list_saves.transform;
-        Host.Frame();
-        Pause_Menu.instance.PauseGame();
-        s.interaction.SaveButton.onClick.Invoke();
-        Assert.Equal(new[] { "NewSave(Clone)" }, list.Cast<Transform>().Select(t => t.gameObject.name));
+        var states = new string[2];
+        Play(s, 1);
+        InteractionTests.InteractWith(s, point);
+        Assert.Equal(new[] { "NewSave(Clone)" }, Names(list));
         list.GetChild(0).GetComponent<Button>().onClick.Invoke();
-        Assert.True(File.Exists(Application.persistentDataPath + "/SaveTest0.sxsdat"));
-        Assert.False(menu.SavesList.activeSelf);
+        states[0] = State(s);
+        Assert.False(menu.SavesList.activeSelf || s.interaction.GameOnPause);
+        Assert.Equal(1, Time.timeScale);
         Host.Frame();
 
-        s.hero.heroSperhealth = 9;
-        s.interaction.SaveButton.onClick.Invoke();
-        Assert.Equal(new[] { "Slot(Clone)", "NewSave(Clone)" }, list.Cast<Transform>().Select(t => t.gameObject.name));
-        var slot = list.GetChild(0);
-        Assert.Equal("save_file_1", Shown(slot, "sfn"));
-        Assert.Equal("0, 15/20", Shown(slot, "info"));
-        Assert.Matches(@"^\d\d\.\d\d\.\d{4} \d\d:\d\d$", Shown(slot, "time"));
+        Play(s, 0);
+        InteractionTests.InteractWith(s, point);
+        Host.Press("PauseMenu"); // leaves the list without saving
+        Host.Frame();
+        InteractionTests.InteractWith(s, point);
+        Assert.Equal(new[] { "Slot(Clone)", "NewSave(Clone)" }, Names(list));
+        list.GetChild(1).GetComponent<Button>().onClick.Invoke();
+        states[1] = State(s);
+        Host.Frame();
+        InteractionTests.InteractWith(s, point);
+        Assert.Equal(new[] { "2, 12/21", "2, 9/22" }, list.Cast<Transform>().Take(2).Select(t => Shown(t, "info")));
+        Assert.Equal("save_file_2", Shown(list.GetChild(1), "sfn"));
+        Assert.Matches(@"^\d\d\.\d\d\.\d{4} \d\d:\d\d$", Shown(list.GetChild(1), "time"));
+
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Reset(keepFiles: true);
+            NewStart();
+            Pause_Menu.instance.PauseGame();
+            menu.GetSaveFilesList(false);
+            menu.scroll_list_saves.transform.GetChild(i).GetComponent<Button>().onClick.Invoke();
+            Host.Run(0.1f);
+            Assert.Equal(states[i], State(s));
+        }
         InteractionTests.NoErrors();
     }
 }
