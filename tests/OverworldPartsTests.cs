@@ -213,6 +213,7 @@ public class OverworldPartsTests : TestBase
         quests.QuestWindow.SetActive(false);
         var menu = Make<Main_menu_manager>("pause menu", null, false);
         menu.SavesList = new GameObject("saves");
+        menu.scroll_list_saves = new GameObject("save list");
         Make<Pause_Menu>("pause").PauseMenu = menu.gameObject;
         Host.Frame();
 
