@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -40,8 +39,8 @@ public class ChocolateTests : TestBase
         var p = Make<Chocolate_piece>("Piece", grid.transform);
         var r = p.gameObject.AddComponent<RectTransform>();
         r.anchoredPosition = V(200, -24);
-        foreach (var (f, v) in new (string, object)[] { ("rectTransform", r), ("canvasGroup", p.gameObject.AddComponent<CanvasGroup>()) })
-            typeof(Chocolate_piece).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(p, v);
+        Set(p, "rectTransform", r);
+        Set(p, "canvasGroup", p.gameObject.AddComponent<CanvasGroup>());
         p.chocolate_Piece_Grid = grid;
         p.sub_pieces = subs.Select(s => { var t = Make<RectTransform>("Sub", r); t.anchoredPosition = s; return t; }).ToArray();
         return p;

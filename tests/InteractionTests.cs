@@ -108,7 +108,7 @@ public class InteractionTests : TestBase
     }
 
     [Fact]
-    public void Interact_SilentButtonExamines_SavePointPausesAndOpensSaveList()
+    public void Interact_SilentButtonExaminesAndClosesAgain()
     {
         var s = Scene();
         var ic = s.interaction;
@@ -124,15 +124,6 @@ public class InteractionTests : TestBase
         Assert.Equal("Claws", ic.examineText.text);
         InteractWith(s, marks);
         Assert.False(s.examineWindow.activeSelf || ic.PIsBusy);
-
-        var menu = SaveTests.SaveMenu(s);
-        var point = Thing<SavePoint>("SavePoint", new Vector3(-2, -2));
-        Host.Frame();
-        InteractWith(s, point);
-        Assert.True(ic.GameOnPause && menu.gameObject.activeSelf);
-        Assert.Equal(0, Time.timeScale);
-        Assert.True(menu.SavesList.activeSelf);
-        Assert.Single(menu.scroll_list_saves.transform.Cast<Transform>()); // the new-save button
         NoErrors();
     }
 

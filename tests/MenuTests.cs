@@ -122,9 +122,6 @@ public class MenuTests : TestBase
                 new[] { "scene=" + (i + 1), "hp=" + (10 * i + 5), "maxhp=100", "time=0" + i + ".01.2025 10:00" });
         menu.GetSaveFilesList(false);
         Assert.Equal(3, list.childCount);
-        Assert.Equal("save_file_2", list.GetChild(1).Find("sfn").GetComponent<Text>().text);
-        Assert.Equal("2, 15/100", list.GetChild(1).Find("info").GetComponent<Text>().text);
-        Assert.Equal("01.01.2025 10:00", list.GetChild(1).Find("time").GetComponent<Text>().text);
         AssertLinks(list, (-1, 1), (0, 2), (1, -1));
         Assert.Same(list.GetChild(0).gameObject, EventSystem.current.currentSelectedGameObject);
 

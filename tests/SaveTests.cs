@@ -103,6 +103,7 @@ public class SaveTests : TestBase
         Play(s, 1);
         InteractionTests.InteractWith(s, point);
         Assert.Equal(new[] { "NewSave(Clone)" }, Names(list));
+        Assert.True(s.interaction.GameOnPause && Time.timeScale == 0);
         list.GetChild(0).GetComponent<Button>().onClick.Invoke();
         states[0] = State(s);
         Assert.False(menu.SavesList.activeSelf || s.interaction.GameOnPause);

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,7 +23,7 @@ public class SkillTreeTests : TestBase
         for (int i = 0; i < 3; i++) battle.EnemyImages[i] = new GameObject("enemy", typeof(Image), typeof(Animator)).GetComponent<Image>();
         battle.gameObject.SetActive(true);
         inventory = Make<InventoryController>("inventory", null, false);
-        typeof(InventoryController).GetField("krons_text", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(inventory, kronsText = Make<Text>("krons"));
+        Set(inventory, "krons_text", kronsText = Make<Text>("krons"));
         inventory.krons = krons;
         inventory.gameObject.SetActive(true);
         tree = Make<SkillTreeManager>("skill tree");
