@@ -51,6 +51,8 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         // PiecesCount is read once, from the child count at Awake; it is later used as the sibling
         // index for the piece on top.
         PiecesCount = rectTransform.childCount;
+        // The grid may already be open when the scene starts, so the close button's first press closes it.
+        ActivityAtStart = gameObject.activeSelf;
         // Cells are indexed [column, row], with sizes taken from the inspector.
         taken_cells = new bool[gridsWidth,gridsHeight];
         inputActions = new SXSNewControls();
@@ -58,7 +60,6 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         inputActions.MainActionMap.RightMouse.performed += ContextMenu => { RotatePiece('p'); };
         inputActions.MainActionMap.SkipDialogue.performed += ContextMenu => { RotatePiece('n'); };
         inputActions.MainActionMap.interact.performed += ContextMenu => { CheckAsolution(); };
-        inputActions.MainActionMap.Enable();
     }
     public void RotatePiece(char Ecv)
     {
@@ -67,14 +68,15 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
             return;
         }
         // Rotation steps by 90 degrees and wraps around, 270 to 0 with 'p' and 0 to 270 with 'n'.
-        // The casts to int drop fractional angles so these exact comparisons can match.
+        // Rounding to whole degrees keeps each step on a right angle when the angle reads back
+        // slightly off, such as 89.99998.
         if (Ecv == 'p' && chocolate_Piece1_rect.eulerAngles.z != 270f)
         {
-            chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, (int)chocolate_Piece1_rect.eulerAngles.z + 90);
+            chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, Mathf.RoundToInt(chocolate_Piece1_rect.eulerAngles.z) + 90);
         }
         else if (Ecv == 'n' && chocolate_Piece1_rect.eulerAngles.z != 0f)
         {
-            chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, (int)chocolate_Piece1_rect.eulerAngles.z - 90);
+            chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, Mathf.RoundToInt(chocolate_Piece1_rect.eulerAngles.z) - 90);
         }
         else if (Ecv == 'p' && chocolate_Piece1_rect.eulerAngles.z == 270f)
         {
@@ -85,12 +87,20 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
             chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, 270f);
         }
     }
+    void RotatePoz()
+    {
+        RotatePiece('p');
+    }
+    void RotateNeg()
+    {
+        RotatePiece('n');
+    }
     private void OnEnable()
     {
-        // These are new lambdas, so the matching -= in OnDisable does not remove them; each enable
-        // adds one more rotate handler.
-        ChocolatePuzzleSystem.RotatePoz += () => { RotatePiece('p'); };
-        ChocolatePuzzleSystem.RotateNeg += () => { RotatePiece('n'); };
+        // The keys act only while the grid is open.
+        inputActions.MainActionMap.Enable();
+        ChocolatePuzzleSystem.RotatePoz += RotatePoz;
+        ChocolatePuzzleSystem.RotateNeg += RotateNeg;
         ChocolatePuzzleSystem.Conf += CheckAsolution;
         ChocolatePuzzleSystem.CClose += OpenClosePuzzle;
 
@@ -100,8 +110,9 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
     }
     private void OnDisable()
     {
-        ChocolatePuzzleSystem.RotatePoz -= () => { RotatePiece('p'); };
-        ChocolatePuzzleSystem.RotateNeg -= () => { RotatePiece('n'); };
+        inputActions.MainActionMap.Disable();
+        ChocolatePuzzleSystem.RotatePoz -= RotatePoz;
+        ChocolatePuzzleSystem.RotateNeg -= RotateNeg;
         ChocolatePuzzleSystem.Conf -= CheckAsolution;
         ChocolatePuzzleSystem.CClose -= OpenClosePuzzle;
     }

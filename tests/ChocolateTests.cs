@@ -83,12 +83,27 @@ public class ChocolateTests : TestBase
         Host.Press("interact");
         Assert.Equal(0, solved);
         Assert.True(Drop(square, 72, -24));
+        window.BtnClose.onClick.Invoke();
+        Host.Press("interact"); // closed: its keys rest
+        Assert.Equal(0, solved);
+        Open();
         Host.Press("interact");
         window.BtnConf.onClick.Invoke();
         Assert.Equal((1, false, 1), (solved, grid.FromSummoned.enabled, audio.transform.childCount));
 
         window.BtnClose.onClick.Invoke();
         Assert.False(window.gameObject.activeSelf || grid.gameObject.activeSelf || InteractionController.instance.PIsBusy);
+    }
+
+    // A scene may hold the window open from the start: the first press of close closes it.
+    [Fact]
+    public void AWindowOpenAtStartClosesAtTheFirstPress()
+    {
+        window.gameObject.SetActive(true);
+        grid.gameObject.SetActive(true);
+        Host.Frame();
+        window.BtnClose.onClick.Invoke();
+        Assert.False(window.gameObject.activeSelf || grid.gameObject.activeSelf);
     }
 
     // A domino (two sub-pieces side by side) dropped with a sub-piece's centre just past each edge, then inside.
