@@ -40,6 +40,8 @@ public class Attack_grouper : MonoBehaviour
 
 	private void OnDisable()
 	{
+		// A group turned off by anything else drops its handler too, so the next OnEnable adds it once.
+		InventoryController.OnDeath -= this.EnemyAttackEnds;
 		base.gameObject.SetActive(false);
 	}
 
