@@ -31,6 +31,11 @@ public class PlayerController : MonoBehaviour
         inputActions.MainActionMap.Movement.canceled += ContextMenu => moveNew = Vector2.zero;
     }
 
+    private void OnDestroy()
+    {
+        inputActions.Disable();
+    }
+
     private void Update()
     {
         if (!CanMove())
