@@ -51,7 +51,8 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         // PiecesCount is read once, from the child count at Awake; it is later used as the sibling
         // index for the piece on top.
         PiecesCount = rectTransform.childCount;
-        // The grid may already be open when the scene starts, so the close button's first press closes it.
+        // The grid may already be open when the scene starts, so the close button's first press
+        // closes it.
         ActivityAtStart = gameObject.activeSelf;
         // Cells are indexed [column, row], with sizes taken from the inspector.
         taken_cells = new bool[gridsWidth,gridsHeight];
