@@ -121,8 +121,8 @@ public class BattleSystem : MonoBehaviour
         inputActions = new SXSNewControls();
         // The input map is created here but only enabled when a battle begins, and disabled again
         // on win or on disable.
-        inputActions.MainActionMap.Accept.performed += ContextMenu => { ConfirmInBattle(); };
-        inputActions.MainActionMap.Cancel.performed += ContextMenu => { TryCancel(); };
+        inputActions.MainActionMap.Accept.performed += ctx => { ConfirmInBattle(); };
+        inputActions.MainActionMap.Cancel.performed += ctx => { TryCancel(); };
     }
 
 

@@ -57,10 +57,10 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         // Cells are indexed [column, row], with sizes taken from the inspector.
         taken_cells = new bool[gridsWidth,gridsHeight];
         inputActions = new SXSNewControls();
-        inputActions.MainActionMap.Accept.performed += ContextMenu => { RotatePiece('p'); };
-        inputActions.MainActionMap.RightMouse.performed += ContextMenu => { RotatePiece('p'); };
-        inputActions.MainActionMap.SkipDialogue.performed += ContextMenu => { RotatePiece('n'); };
-        inputActions.MainActionMap.interact.performed += ContextMenu => { CheckAsolution(); };
+        inputActions.MainActionMap.Accept.performed += ctx => { RotatePiece('p'); };
+        inputActions.MainActionMap.RightMouse.performed += ctx => { RotatePiece('p'); };
+        inputActions.MainActionMap.SkipDialogue.performed += ctx => { RotatePiece('n'); };
+        inputActions.MainActionMap.interact.performed += ctx => { CheckAsolution(); };
     }
     public void RotatePiece(char Ecv)
     {

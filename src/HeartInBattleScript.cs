@@ -25,8 +25,8 @@ public class HeartInBattleScript : MonoBehaviour
     {
         inputActions = new();
         // Movement is cached from input events and applied in FixedUpdate.
-        inputActions.MainActionMap.Movement.performed += ContextMenu => { moveNew = ContextMenu.ReadValue<Vector2>(); };
-        inputActions.MainActionMap.Movement.canceled += ContextMenu => { moveNew = Vector2.zero; };
+        inputActions.MainActionMap.Movement.performed += ctx => { moveNew = ctx.ReadValue<Vector2>(); };
+        inputActions.MainActionMap.Movement.canceled += ctx => { moveNew = Vector2.zero; };
         inputActions.MainActionMap.Enable();
         animator = GetComponent<Animator>();
         rectTransform = GetComponent<RectTransform>(); 

@@ -48,8 +48,8 @@ public class InteractionController : MonoBehaviour
     {
         instance = this;
         inputActions = new SXSNewControls();
-        inputActions.MainActionMap.Inventory.performed += ContextMenu => TryInventory();
-        inputActions.MainActionMap.interact.started += ContextMenu => TryInteraction();
+        inputActions.MainActionMap.Inventory.performed += ctx => TryInventory();
+        inputActions.MainActionMap.interact.started += ctx => TryInteraction();
         BattleSystem.BattleBegin += ExamineStop;
         inputActions.MainActionMap.Enable();
     }

@@ -11,13 +11,13 @@ public class MinimapManager : MonoBehaviour
     private void Awake()
     {
         inputActions = new SXSNewControls();
-        inputActions.MainActionMap.Map.performed += ContextMenu => { ToggleMap(); };
+        inputActions.MainActionMap.Map.performed += ctx => { ToggleMap(); };
         inputActions.MainActionMap.Enable();
     }
     private void OnDestroy()
     {
         // This removes a new lambda, not the one added in Awake, so the handler stays attached.
-        inputActions.MainActionMap.Map.performed -= ContextMenu => { ToggleMap(); };
+        inputActions.MainActionMap.Map.performed -= ctx => { ToggleMap(); };
         inputActions.MainActionMap.Disable();
     }
     void ToggleMap()

@@ -32,7 +32,7 @@ public class Pause_Menu : MonoBehaviour
 
         // started fires once per press, so each press toggles pause.
         inputActions.MainActionMap.PauseMenu.started += 
-            ContextMenu =>    {                                   
+            ctx =>    {                                   
                                     PauseResumeGame();
                                 };
         inputActions.MainActionMap.Enable();

@@ -40,8 +40,8 @@ public class PlayerAttackingByClaws : MonoBehaviour
     {
         inputActions = new();
         // Input stays disabled until the eye sequence finishes.
-        inputActions.MainActionMap.Accept.performed += ContextMenu => PawPressed(0);
-        inputActions.MainActionMap.SkipDialogue.performed += ContextMenu => PawPressed(1);
+        inputActions.MainActionMap.Accept.performed += ctx => PawPressed(0);
+        inputActions.MainActionMap.SkipDialogue.performed += ctx => PawPressed(1);
     }
 
     void OnEnable()

@@ -25,10 +25,10 @@ public class PlayerController : MonoBehaviour
         inputActions = new SXSNewControls();
         inputActions.Enable();
         inputActions.MainActionMap.Enable();
-        inputActions.MainActionMap.Movement.performed += ContextMenu => moveNew = ContextMenu.ReadValue<Vector2>();
-        inputActions.MainActionMap.ChangeSpeed.started += ContextMenu => ChangeSpeed(ContextMenu.ReadValue<float>());
-        inputActions.MainActionMap.ChangeSpeed.canceled += ContextMenu => ChangeSpeed(1.6f);
-        inputActions.MainActionMap.Movement.canceled += ContextMenu => moveNew = Vector2.zero;
+        inputActions.MainActionMap.Movement.performed += ctx => moveNew = ctx.ReadValue<Vector2>();
+        inputActions.MainActionMap.ChangeSpeed.started += ctx => ChangeSpeed(ctx.ReadValue<float>());
+        inputActions.MainActionMap.ChangeSpeed.canceled += ctx => ChangeSpeed(1.6f);
+        inputActions.MainActionMap.Movement.canceled += ctx => moveNew = Vector2.zero;
     }
 
     private void OnDestroy()

@@ -84,8 +84,8 @@ namespace DialogueSystem
             inputActions = new SXSNewControls();
             // Every line owns its own input actions, which are enabled only while that line is
             // active, so only visible lines react.
-            inputActions.MainActionMap.Accept.started += ContextMenu => GoToNextDialogue();
-            inputActions.MainActionMap.SkipDialogue.started += ContextMenu => WriteAllTextInstant();
+            inputActions.MainActionMap.Accept.started += ctx => GoToNextDialogue();
+            inputActions.MainActionMap.SkipDialogue.started += ctx => WriteAllTextInstant();
         }
         private void OnEnable()
         {
