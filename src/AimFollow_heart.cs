@@ -10,7 +10,7 @@ public class AimFollow_heart : damage_on_heart
     Rigidbody2D rb;
     public Sprite paw2;
     public Sprite paw1;
-    Image SpriteRenderer;
+    Image pawImage;
     RectTransform thisrect;
 
     /// <summary>
@@ -35,11 +35,11 @@ public class AimFollow_heart : damage_on_heart
 
     private void Start()
     {
-        SpriteRenderer = GetComponent<Image>();
+        pawImage = GetComponent<Image>();
         rb = GetComponent<Rigidbody2D>();
         // paw1 is overwritten with whatever sprite the Image holds at start, so the inspector
         // value for it is ignored.
-        paw1=SpriteRenderer.sprite;
+        paw1=pawImage.sprite;
     }
     void Update()
     {
@@ -60,7 +60,7 @@ public class AimFollow_heart : damage_on_heart
         {
             BattleSystem.instance.heart.DamageAnimation();
             Debug.Log(name + " Triggered");
-            SpriteRenderer.sprite = paw2;
+            pawImage.sprite = paw2;
             InventoryController.instance.GetDamage(damage);
             BattleSystem.instance.UpdateAttacked();
         }
@@ -68,5 +68,5 @@ public class AimFollow_heart : damage_on_heart
     /// <summary>
     /// Only the heart leaving switches back to the first paw sprite.
     /// </summary>
-    void OnTriggerExit2D(Collider2D collision) { if (collision.CompareTag("heart")) SpriteRenderer.sprite = paw1; }
+    void OnTriggerExit2D(Collider2D collision) { if (collision.CompareTag("heart")) pawImage.sprite = paw1; }
 }

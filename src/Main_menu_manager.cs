@@ -497,7 +497,7 @@ public class Main_menu_manager : MonoBehaviour
 
 
 
-    public void FullScreenChange(bool vari)
+    public void FullScreenChange(bool fullScreen)
     {
         // WebGL always uses full screen at the display size and disables the toggle. The
         // preference is not saved there.
@@ -513,16 +513,16 @@ public class Main_menu_manager : MonoBehaviour
             if(ResDebugged != null)
                 ResDebugged.text = (Screen.currentResolution.width + "x" + Screen.currentResolution.height);
 
-            if(vari)
+            if(fullScreen)
             {
-                // setWidth holds the display height. The width is scaled to 4:3. For example,
+                // The display height is kept and the width is scaled to 4:3. For example,
                 // height 1080 gives 600/1080 = 0.5556, then 800/0.5556 = 1440, for 1440x1080.
-                int setWidth = Screen.currentResolution.height;
+                int setHeight = Screen.currentResolution.height;
 
-                float somevar = 600f / Screen.currentResolution.height;
-                somevar = 800f / somevar;
+                float setWidth = 600f / Screen.currentResolution.height;
+                setWidth = 800f / setWidth;
 
-                Screen.SetResolution(Mathf.RoundToInt(somevar), setWidth, true);
+                Screen.SetResolution(Mathf.RoundToInt(setWidth), setHeight, true);
 
                 PlayerPrefs.SetInt("FullScreen", 1);
             }
