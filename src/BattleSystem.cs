@@ -166,29 +166,29 @@ public class BattleSystem : MonoBehaviour
     /// Enemies are appended to enemiesUnits, so LeaveBatle must have cleared the list from the
     /// previous battle; more than three enemies would run past the fixed UI arrays.
     /// </summary>
-    public void BattleBeggin(List<EnemyStats> massive, int mone) //Сравниваем со значениями 
+    public void BattleBeggin(List<EnemyStats> band, int rewardKrons) //Сравниваем со значениями 
     {
         inputActions.MainActionMap.Enable();
         BattleBegin();
         // Both flags are set together so the overworld ignores input for the whole battle.
         InteractionController.instance.InBattle = InteractionController.instance.PIsBusy = true;
 
-        foreach (var i in massive)
+        foreach (var enemy in band)
         {
-            enemiesUnits.Add(i);
-            Debug.Log("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAADASFASD-" + Localization_Manager.GetTranslate(i.enemySname_key));
-            i.enemySname = Localization_Manager.GetTranslate(i.enemySname_key);
-            i.enemySdesc = Localization_Manager.GetTranslate(i.enemySdesc_key);
-            i.enemySfullname = Localization_Manager.GetTranslate(i.enemySfullname_key);
-            for (int u = 0; u < i.ACT_lines.Count; u++)
+            enemiesUnits.Add(enemy);
+            Debug.Log("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAADASFASD-" + Localization_Manager.GetTranslate(enemy.enemySname_key));
+            enemy.enemySname = Localization_Manager.GetTranslate(enemy.enemySname_key);
+            enemy.enemySdesc = Localization_Manager.GetTranslate(enemy.enemySdesc_key);
+            enemy.enemySfullname = Localization_Manager.GetTranslate(enemy.enemySfullname_key);
+            for (int u = 0; u < enemy.ACT_lines.Count; u++)
             {
-                i.ACT_lines[u] = Localization_Manager.GetTranslate(i.ACT_lines_keys[u]);
+                enemy.ACT_lines[u] = Localization_Manager.GetTranslate(enemy.ACT_lines_keys[u]);
             }
         }
         isSafe = true;
 
 
-        RewardKrons = mone;
+        RewardKrons = rewardKrons;
 
         // Slot i of every enemy UI array is bound to enemiesUnits[i]; that index is reused by the
         // health, kill and ACT code below.
@@ -324,7 +324,7 @@ public class BattleSystem : MonoBehaviour
         // Only the first party member's health is shown in the attack panel.
         attacked_health.text = SashleyUnits[0].heroSperhealth.ToString()+"/"+ SashleyUnits[0].heroSmaxhealth.ToString();
     }
-    public void SetSafe(bool Bool) { isSafe = Bool; }
+    public void SetSafe(bool safe) { isSafe = safe; }
 
     public void UpdateTheirHealth()
     {
@@ -358,12 +358,12 @@ public class BattleSystem : MonoBehaviour
     {
     }
 
-    public void DialogueShow(bool tof)
+    public void DialogueShow(bool show)
     {
         // Outside battle the dialogue owns the player busy flag; during battle the flag stays set
         // by the battle itself.
-        if (!InteractionController.instance.InBattle) { InteractionController.instance.PIsBusy = tof; }
-        dialogueWindow.SetActive(tof);
+        if (!InteractionController.instance.InBattle) { InteractionController.instance.PIsBusy = show; }
+        dialogueWindow.SetActive(show);
     }
 
     public void SetMethodID(int A) //Выбора функции в нижних кнопках боевого UI
@@ -399,9 +399,9 @@ public class BattleSystem : MonoBehaviour
                 {
                     Info_window.SetActive(false);
                     Player_attack_types_window.SetActive(true);
-                    // ayyy starts at 0 and is pre-incremented, so attack buttons fill from index
-                    // 1; index 0 is never hidden here and up to three types use indices 1 to 3.
-                    int ayyy = 0;
+                    // attackSlot starts at 0 and is pre-incremented, so attack buttons fill from
+                    // index 1; index 0 is never hidden here and up to three types use indices 1 to 3.
+                    int attackSlot = 0;
                     Player_types_attacking[1].SetActive(false);
                     Player_types_attacking[2].SetActive(false);
                     Player_types_attacking[3].SetActive(false);
@@ -410,42 +410,42 @@ public class BattleSystem : MonoBehaviour
                     Player_types_attacking_buttons[3].onClick.RemoveAllListeners();
                     if (SashleyUnits[0].heroSclawattack != 0)
                     {
-                        Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
+                        Player_types_attacking_buttons[++attackSlot].onClick.AddListener(() =>
                         {
                             Player_claws_attacking_window.SetActive(true);
                         });
-                        Player_types_attacking_texts[ayyy].text = Localization_Manager.GetTranslate("BATTLETEXT_CLAWS");
-                        Player_types_attacking[ayyy].SetActive(true);
+                        Player_types_attacking_texts[attackSlot].text = Localization_Manager.GetTranslate("BATTLETEXT_CLAWS");
+                        Player_types_attacking[attackSlot].SetActive(true);
                     }
                     if (SashleyUnits[0].heroSjawsattack != 0)
                     {
-                        Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
+                        Player_types_attacking_buttons[++attackSlot].onClick.AddListener(() =>
                         {
                             Player_jaws_attacking_window.SetActive(true);
                         });
-                        Player_types_attacking_texts[ayyy].text = Localization_Manager.GetTranslate("BATTLETEXT_JAWS");
-                        Player_types_attacking[ayyy].SetActive(true);
+                        Player_types_attacking_texts[attackSlot].text = Localization_Manager.GetTranslate("BATTLETEXT_JAWS");
+                        Player_types_attacking[attackSlot].SetActive(true);
                     }
                     if (InventoryController.instance.gunEQ != null)
                     {
                         // A gun is offered only with ammo of its own type.
                         if (InventoryController.instance.gunEQ.gunType == Gun_Item.GunType.Pistol && InventoryController.instance.pistol_ammo > 0)
                         {
-                            Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
+                            Player_types_attacking_buttons[++attackSlot].onClick.AddListener(() =>
                             {
                                 Player_gun_attacking_window.SetActive(true);
                             });
-                            Player_types_attacking_texts[ayyy].text = Localization_Manager.GetTranslate("BATTLETEXT_PISTOL");
-                            Player_types_attacking[ayyy].SetActive(true);
+                            Player_types_attacking_texts[attackSlot].text = Localization_Manager.GetTranslate("BATTLETEXT_PISTOL");
+                            Player_types_attacking[attackSlot].SetActive(true);
                         }
                         else if (InventoryController.instance.gunEQ.gunType == Gun_Item.GunType.Revolver && InventoryController.instance.revolver_ammo > 0)
                         {
-                            Player_types_attacking_buttons[++ayyy].onClick.AddListener(() =>
+                            Player_types_attacking_buttons[++attackSlot].onClick.AddListener(() =>
                             {
                                 Player_gun_attacking_window.SetActive(true);
                             });
-                            Player_types_attacking_texts[ayyy].text = Localization_Manager.GetTranslate("BATTLETEXT_REVOLVER");
-                            Player_types_attacking[ayyy].SetActive(true);
+                            Player_types_attacking_texts[attackSlot].text = Localization_Manager.GetTranslate("BATTLETEXT_REVOLVER");
+                            Player_types_attacking[attackSlot].SetActive(true);
                         }
                     }
                     break;
