@@ -62,7 +62,7 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         inputActions.MainActionMap.SkipDialogue.performed += ctx => { RotatePiece('n'); };
         inputActions.MainActionMap.interact.performed += ctx => { CheckAsolution(); };
     }
-    public void RotatePiece(char Ecv)
+    public void RotatePiece(char direction)
     {
         if (chocolate_Piece1 == null)
         {
@@ -71,19 +71,19 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         // Rotation steps by 90 degrees and wraps around, 270 to 0 with 'p' and 0 to 270 with 'n'.
         // Rounding to whole degrees keeps each step on a right angle when the angle reads back
         // slightly off, such as 89.99998.
-        if (Ecv == 'p' && chocolate_Piece1_rect.eulerAngles.z != 270f)
+        if (direction == 'p' && chocolate_Piece1_rect.eulerAngles.z != 270f)
         {
             chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, Mathf.RoundToInt(chocolate_Piece1_rect.eulerAngles.z) + 90);
         }
-        else if (Ecv == 'n' && chocolate_Piece1_rect.eulerAngles.z != 0f)
+        else if (direction == 'n' && chocolate_Piece1_rect.eulerAngles.z != 0f)
         {
             chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, Mathf.RoundToInt(chocolate_Piece1_rect.eulerAngles.z) - 90);
         }
-        else if (Ecv == 'p' && chocolate_Piece1_rect.eulerAngles.z == 270f)
+        else if (direction == 'p' && chocolate_Piece1_rect.eulerAngles.z == 270f)
         {
             chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, 0);
         }
-        else if (Ecv == 'n' && chocolate_Piece1_rect.eulerAngles.z == 0f)
+        else if (direction == 'n' && chocolate_Piece1_rect.eulerAngles.z == 0f)
         {
             chocolate_Piece1_rect.rotation = Quaternion.Euler(0, 0, 270f);
         }
@@ -255,13 +255,13 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         }
         return true;
     }
-    public void OpenCells(int[,] massive)
+    public void OpenCells(int[,] cells)
     {
-        for (int i = 0; i < massive.GetLength(0); i++)
+        for (int i = 0; i < cells.GetLength(0); i++)
         {
             // Indices must be the ones recorded by TakeCells; the default zeros would clear cell
             // (0,0).
-            taken_cells[massive[i, 0], massive[i, 1]] = false;
+            taken_cells[cells[i, 0], cells[i, 1]] = false;
         }
     }
     public void OnPointerEnter(PointerEventData eventData)

@@ -25,9 +25,9 @@ public class FromHackBoxLoader : MonoBehaviour
             TurnOn(false);
         }
     }
-    private void TurnOn(bool Boolean)
+    private void TurnOn(bool on)
     {
-        if (Boolean == true)
+        if (on == true)
         {
             OnTrueEvent.Invoke();
         }

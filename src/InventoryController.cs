@@ -164,20 +164,20 @@ public class InventoryController : MonoBehaviour
         isOpen = false;
     }
 
-    public void ToggleInventory(bool FixedBool)
+    public void ToggleInventory(bool open)
     {
         if (InteractionController.instance.PIsBusy && !isOpen)
             return;
-        if (FixedBool == isOpen)
+        if (open == isOpen)
             return;
 
-        InteractionController.instance.PIsBusy = isOpen = FixedBool;
+        InteractionController.instance.PIsBusy = isOpen = open;
 
-        ui_Window.SetActive(FixedBool);
+        ui_Window.SetActive(open);
         Debug.Log("inv");
 
         AudioManager.instance.PlaySFX("inventoryOpen");
-        if (FixedBool)
+        if (open)
         {
             Update_UI();
             HideDesc();
@@ -344,9 +344,9 @@ public class InventoryController : MonoBehaviour
 
     private void HideAll()
     {
-        foreach (Image sprit in pickeditems_images)
+        foreach (Image image in pickeditems_images)
         {
-            sprit.gameObject.SetActive(false);
+            image.gameObject.SetActive(false);
         }
     }
 

@@ -51,9 +51,9 @@ public class Inventory_system_in_battle : MonoBehaviour
 
     void HideAll()
     {
-        foreach(Image ls in pickeditems_images)
+        foreach(Image image in pickeditems_images)
         {
-			ls.gameObject.SetActive(false);
+			image.gameObject.SetActive(false);
         }
     }
 	

@@ -24,9 +24,9 @@ public class MinimapManager : MonoBehaviour
     {
         MapObject.SetActive(!MapObject.activeSelf);
     }
-    public void ToggleMap(bool boolean)
+    public void ToggleMap(bool show)
     {
-        MapObject.SetActive(boolean);
+        MapObject.SetActive(show);
     }
     public void UpscaleMap()
     {

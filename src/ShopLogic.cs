@@ -41,11 +41,11 @@ public class ShopLogic : MonoBehaviour
     private void OnEnable()
     {
         // Descriptions are rebuilt on each opening so they follow the current language.
-        string h = Localization_Manager.GetTranslate("SHOP_restore", -1);
-        string x = Localization_Manager.GetTranslate("HP", -1);
+        string restoreText = Localization_Manager.GetTranslate("SHOP_restore", -1);
+        string hpText = Localization_Manager.GetTranslate("HP", -1);
         for (int i = 0; i < Descs.Length; i++)
         {
-            Descs[i].text = h + items[i].heal_effect.ToString() + x;
+            Descs[i].text = restoreText + items[i].heal_effect.ToString() + hpText;
         }
         UpdateCurrentMoney();
     }
