@@ -13,7 +13,7 @@ public class Attack_grouper : MonoBehaviour
 	public int GetTimeForSupport()
 	{
 		// The cast truncates toward zero: time 10 with factor 0.75 gives 7, not 7.5.
-		return (int)((float)this.time * this.support_time_factor);
+		return (int)(this.time * this.support_time_factor);
 	}
 
 	private void OnEnable()
@@ -27,7 +27,7 @@ public class Attack_grouper : MonoBehaviour
 
 	public System.Collections.IEnumerator AttacksTime()
 	{
-		yield return new WaitForSeconds((float)this.time);
+		yield return new WaitForSeconds(this.time);
 		this.EnemyAttackEnds();
 		yield break;
 	}

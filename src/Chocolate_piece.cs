@@ -41,7 +41,7 @@ public class Chocolate_piece : MonoBehaviour, IPointerDownHandler, IBeginDragHan
     }
     public void OnDrag(PointerEventData eventData)
     {
-        rectTransform.anchoredPosition += eventData.delta / 1;
+        rectTransform.anchoredPosition += eventData.delta;
     }
     public void OnDrop(PointerEventData eventData)
     {

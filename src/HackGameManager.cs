@@ -235,8 +235,7 @@ public class HackGameManager : MonoBehaviour, IDropHandler
     //Нужно для того,чтобы проверить соседние проводки на их цвет.
     public Color GetWireColor(Collider2D TheWire)
     {
-        Image ThisImage = TheWire.GetComponent<Image>();
-        return ThisImage.color;
+        return TheWire.GetComponent<Image>().color;
     }
 
     /// <summary>

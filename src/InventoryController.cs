@@ -313,8 +313,8 @@ public class InventoryController : MonoBehaviour
     private void Update_UI()
     {
         krons_text.text = krons.ToString() + "K";
-        pistol_ammo_text.text = pistol_ammo.ToString(); ;
-        revolver_ammo_text.text = revolver_ammo.ToString(); ;
+        pistol_ammo_text.text = pistol_ammo.ToString();
+        revolver_ammo_text.text = revolver_ammo.ToString();
         HideAll();
         for (int i = 0; i < pickeditems.Count; i++)
         {
@@ -422,7 +422,7 @@ public class InventoryController : MonoBehaviour
                 if (gunEQ != null)
                 {
                     Item tempG = pickeditems[id];
-                    pickeditems[id] = gunEQ as Item;
+                    pickeditems[id] = gunEQ;
                     gunEQ = tempG as Gun_Item;
                 }
                 else

@@ -234,7 +234,7 @@ public class Main_menu_manager : MonoBehaviour
             if (PlayerPrefs.HasKey("APPU"))
             {
                 int checkedValue = PlayerPrefs.GetInt("APPU");
-                sliderAPPU.value = (float)checkedValue;
+                sliderAPPU.value = checkedValue;
 
                 pixelCamera.assetsPPU = checkedValue;
                 textAPPU.text = checkedValue.ToString();

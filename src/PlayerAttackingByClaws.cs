@@ -128,7 +128,7 @@ public class PlayerAttackingByClaws : MonoBehaviour
 		HeroStats hero = BattleSystem.instance.SashleyUnits[0];
 
         // Example: claw attack 10 with modifier 3.45 gives 34 after truncation.
-        int DamageCalc = (int)(System.Convert.ToSingle(hero.heroSclawattack) * attackMod);
+        int DamageCalc = (int)(hero.heroSclawattack * attackMod);
 
         EnemyStats Enemy = BattleSystem.instance.enemiesUnits[AttackedID];
         float PosibbleArmor = Enemy.enemySarmor - BattleSystem.instance.SashleyUnits[0].heroSclawpiercing;
