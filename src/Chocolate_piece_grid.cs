@@ -106,8 +106,7 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         ChocolatePuzzleSystem.CClose += OpenClosePuzzle;
 
         // The grid's size follows the cell counts, e.g. 5 by 4 cells gives 240 by 192 units.
-        Vector2 scaleGrid = new Vector2(gridsWidth * 48, gridsHeight * 48);
-        rectTransform.sizeDelta = scaleGrid;
+        rectTransform.sizeDelta = new Vector2(gridsWidth * tileSizeWidth, gridsHeight * tileSizeHeight);
     }
     private void OnDisable()
     {
@@ -193,21 +192,21 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
         // only when the offset is within about four tiles.
         for (int i = 0; i < 4; i++)
         {
-            if (TakenCoord.x >= 48)
+            if (TakenCoord.x >= tileSizeWidth)
             {
-                TakenCoord.x -= 48;
+                TakenCoord.x -= tileSizeWidth;
             }
-            if (TakenCoord.y <= -48)
+            if (TakenCoord.y <= -tileSizeHeight)
             {
-                TakenCoord.y += 48;
+                TakenCoord.y += tileSizeHeight;
             }
-            if (TakenCoord.x <= -48)
+            if (TakenCoord.x <= -tileSizeWidth)
             {
-                TakenCoord.x += 48;
+                TakenCoord.x += tileSizeWidth;
             }
-            if (TakenCoord.y >= 48)
+            if (TakenCoord.y >= tileSizeHeight)
             {
-                TakenCoord.y -= 48;
+                TakenCoord.y -= tileSizeHeight;
             }
         }
         for (int i = 0; i < chocolate_Piece.sub_pieces.Length; i++)
@@ -298,7 +297,7 @@ public class Chocolate_piece_grid : MonoBehaviour, IPointerEnterHandler, IDropHa
             RectTransform rectTransform = eventData.pointerDrag.GetComponent<RectTransform>();
             // The drop snaps to the cell under the piece's pivot, plus half a tile, so the piece
             // sits centred.
-            rectTransform.anchoredPosition = GetPositionForPiece(GetTileGridPosition((Vector2)chocolate_Piece1_rect.position));
+            rectTransform.anchoredPosition = GetPositionForPiece(GetTileGridPosition(chocolate_Piece1_rect.position));
             rectTransform.anchoredPosition = rectTransform.anchoredPosition + new Vector2(tileSizeWidth / 2, -tileSizeHeight / 2);
             chocolate_Piece1.Placed = true;
             chocolate_Piece1 = null;
