@@ -176,7 +176,7 @@ public class BattleSystem : MonoBehaviour
         foreach (var enemy in band)
         {
             enemiesUnits.Add(enemy);
-            Debug.Log("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAADASFASD-" + Localization_Manager.GetTranslate(enemy.enemySname_key));
+            Debug.Log("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAADASFASD-" + Localization_Manager.GetTranslate(enemy.enemySname_key));
             enemy.enemySname = Localization_Manager.GetTranslate(enemy.enemySname_key);
             enemy.enemySdesc = Localization_Manager.GetTranslate(enemy.enemySdesc_key);
             enemy.enemySfullname = Localization_Manager.GetTranslate(enemy.enemySfullname_key);
